@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+public class SuppliedTables : JsonTable_DataPaths<Dictionary<int, SuppliedTables>>
+{
+    public List<int> suppileds = new List<int>();
+    public List<int> Supplieds
+    {
+        get { return suppileds; }
+    }
+
+    /// <summary>
+    /// Sample data under key 0 holds each of 1, 2 and 3 three times, so the list keeps duplicates
+    /// and order.
+    /// </summary>
+    public override void CreateJsonFile(string path)
+    {
+        var table = new Dictionary<int, SuppliedTables>();
+
+        var suppiled = new SuppliedTables();
+        suppiled.suppileds.Add(1);
+        suppiled.suppileds.Add(1);
+        suppiled.suppileds.Add(1);
+
+        suppiled.suppileds.Add(2);
+        suppiled.suppileds.Add(2);
+        suppiled.suppileds.Add(2);
+
+        suppiled.suppileds.Add(3);
+        suppiled.suppileds.Add(3);
+        suppiled.suppileds.Add(3);
+
+        table.Add(0, suppiled);
+
+        SaveStreamPath(table, path);
+    }
+}
