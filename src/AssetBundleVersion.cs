@@ -25,7 +25,7 @@ public class AssetBundleVersion : JsonTable_SavePath<Dictionary<string, AssetBun
             Directory.CreateDirectory (path);
 
         Dictionary<string, AssetBundleVersion> table = AssetBundleVersion.CreateVersionTable (path);
-        JsonTable_SavePath<Dictionary<string, AssetBundleVersion>>.Save (table, path);
+        JsonTable<Dictionary<string, AssetBundleVersion>>.SaveStreamPath (table, path);
 
         Debug.LogFormat ("AssetBundleVersion.txt - {0} AssetBundleVersion.txt", path);
     }

@@ -165,11 +165,11 @@ public class GenericSymbols : MonoBehaviour {
 			}
 
 			if ( freq > 0 ) {
-				// With the filter on, only wild symbols with no skill and no height are kept.
+				// With the filter on, only plain basic symbols (basic type, no skill, one row tall) are kept.
 				if ( bFilterBasic &&
-					(SymbolInfo.SymbolType.wild != si.m_type || 
-					 SymbolInfo.SymbolSkill.none != si.m_skill || 
-					 SymbolInfo.SymbolHeight.none != si.m_height )
+					(SymbolInfo.TYPE.basic != si.m_type || 
+					 SymbolInfo.SKILL.none != si.m_skill || 
+					 SymbolInfo.Height.h1 != si.m_height )
 					) {
 					continue;
 				}

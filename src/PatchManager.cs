@@ -26,12 +26,16 @@ public class PatchManager : MonoBehaviour
     protected event System.Action<bool> OnEndPrepareDownloads;
 
 	/// <summary>
-	/// Reports success at once and never contacts the server. The server work is in DoPatch.
+	/// With simulation on, reports success at once without contacting the server; off, DoPatch
+	/// does the server work.
 	/// </summary>
 	protected void BeginPatch (string url)
 	{
 		//ダイレクトに通信終了通知
-        OnEndPatch(true); 
+		if (simulation)
+			OnEndPatch(true); 
+		else
+			DoPatch (url);
 	}      
 
     //任意のバンドルファイルを一括ダウンロード

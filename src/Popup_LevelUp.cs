@@ -19,7 +19,7 @@ public class Popup_LevelUp : MonoBehaviour
         // 레벨
         labelLevel.text = (JsonTable_SavePath<SaveSlotTable>.Instance.CurLevel + 1).ToString();
         // 최대벳
-        int maxBet = LevelManager.Instance.NextLevel_MaxBet;
+        ulong maxBet = LevelManager.Instance.NextLevel_MaxBet;
         labelMaxBet.text = maxBet.ToString("#,##0");
         // 보상금
         int reward = LevelManager.Instance.Reward;

@@ -58,9 +58,9 @@ public class Reel : SymbolList {
 	}
 
 	public void Init( Transform parent, int reel_index ) {
-		ResetReel();
-
 		m_ReelIndex = reel_index;
+
+		ResetReel();
 		gameObject.name = string.Format("Reel {0:D2}", reel_index);
 	}
 

@@ -34,6 +34,6 @@ public class ShopTable : JsonTable_DataPath<Dictionary<string, ShopTable>>
 
         table.Add("ITEM_001", item);
 
-        SaveStreamPath(table, path);
+        JsonTable<Dictionary<string, ShopTable>>.SaveStreamPath(table, path);
     }
 }

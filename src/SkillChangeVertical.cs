@@ -21,7 +21,7 @@ public class SkillChangeVertical : MonoBehaviour {
 			{
 				targets.Add(_data);
 			}
-			else if ( _data == master || ( SymbolInfo.SYMBOL_TYPE.basic == _data.GetSymbolType && false == _data.IsWildSymbol ) )
+			else if ( _data == master || ( SymbolInfo.TYPE.basic == _data.GetSymbolType && false == _data.IsWildSymbol ) )
 			{
 				targets.Add(_data);
 			}

@@ -216,9 +216,18 @@ public class Slot : Singleton<Slot>
     }
     public void Debug_Select_FirstTable()
     {
+        SetPayOutTable(m_payout_table_easy);
     }
     public void Debug_Select_SecontTable()
     {
+        PayOutTables table = new PayOutTables();
+        if (resources.PayOutTable_Second == null || table.Load(resources.PayOutTable_Second) == false)
+        {
+            Debug.LogError("Faild Load PayOutTable_Second");
+            return;
+        }
+        table.table_id = resources.PayOutTable_Second.name;
+        SetPayOutTable(table);
     }
     public string CurPayTableName()
     {
@@ -298,6 +307,7 @@ public class Slot : Singleton<Slot>
         skillChangeVertical = gameObject.AddComponent<SkillChangeVertical>();
         skillChangeRandom = gameObject.AddComponent<SkillChangeRandom>();
         eventFreezingSymbol = gameObject.AddComponent<EventFreezingSymbol>();
+        eventBonusGame = gameObject.AddComponent<EventBonusGame>();
     }
 
     public IEnumerator Init(string id)
@@ -752,6 +762,7 @@ public class Slot : Singleton<Slot>
             // Passes whether this round is a cascade retry, so the free-spin event can treat
             // repeated scatter counts differently.
             yield return Slot.Instance.DoFreeSpinMode(retry_event);
+            yield return DoBonusGame();
 
             if (Slot.Instance.eventFreeSpinMode.IsStartFreeSpinMode)
                 break;

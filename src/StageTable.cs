@@ -48,6 +48,6 @@ public class StageTable : JsonTable_DataPath<Dictionary<string, StageTable>>
 
         table.Add("ITEM_001", item);
 
-        SaveStreamPath(table, path);
+        JsonTable<Dictionary<string, StageTable>>.SaveStreamPath(table, path);
     }
 }

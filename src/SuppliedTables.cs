@@ -31,6 +31,6 @@ public class SuppliedTables : JsonTable_DataPaths<Dictionary<int, SuppliedTables
 
         table.Add(0, suppiled);
 
-        SaveStreamPath(table, path);
+        JsonTable<Dictionary<int, SuppliedTables>>.SaveStreamPath(table, path);
     }
 }

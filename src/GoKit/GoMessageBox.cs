@@ -49,7 +49,7 @@ namespace Gokit
                     CreateButton(BaseButton, "OK", ()=>{
                         if (callback != null)
                         {
-                            callback(ClickResult.Cancel);
+                            callback(ClickResult.OK);
                         }
                         Close();
                     });
