@@ -133,7 +133,7 @@ public class GameHost
             && (g.GetComponent<UIButton>() != null || g.GetComponent<UnityEngine.UI.Button>() != null));
         if (go == null) return "no button " + name;
         var ngui = go.GetComponent<UIButton>();
-        if (ngui != null) ngui.Press();
+        if (ngui != null) { if (!ngui.Press()) return "button " + name + " is disabled"; }
         else go.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         return null;
     }

@@ -19,13 +19,13 @@ public static class GameScenes
 
     public static void Register()
     {
-        UsingFreeSpinMode = true;
         StandInEngine.RegisterScene("boot", Boot);
         StandInEngine.RegisterScene(SceneList.menu.Value, Menu);
         StandInEngine.RegisterScene(SceneList.play.Value, Play);
         StandInEngine.RegisterScene(SceneList.wheel.Value, Wheel);
         StandInEngine.RegisterScene(SceneList.bonus_01.Value, () => { });
         GokitPrefabs.RegisterNGUI();
+        GokitPrefabs.RegisterMessageBox();
         RegisterMachines();
     }
 
@@ -284,14 +284,14 @@ public static class GameScenes
             res.m_prefabSlotBG_FreeSpin = freeSpin;
             res.m_frameBGColor = new Color(0.1f * m, 0.2f, 0.3f, 1f);
             res.m_Dirs = Enumerable.Repeat(ReelBox.eMOVE_DIR.down, 5).ToArray();
-            res.m_Pack = symbols.Select(p => new SymbolPack { m_info = SymbolInfoOf(p.Key, MachineSkills[m]), m_prefab = p.Value }).ToList();
+            res.m_Pack = symbols.Select(p => new SymbolPack { m_info = SymbolInfoOf(p.Key, MachineSkills[m], res.m_GameMode), m_prefab = p.Value }).ToList();
             StandInEngine.RegisterResource(MachineIds[m], res);
         }
     }
 
     /// <summary>Types, wilds, heights and skills of each symbol; the skill symbol carries the
-    /// machine's skill.</summary>
-    static SymbolInfo SymbolInfoOf(SymbolInfo.SymbolName name, SymbolInfo.SKILL skill)
+    /// machine's skill, and the big wild expands on the expanding-wild machine.</summary>
+    static SymbolInfo SymbolInfoOf(SymbolInfo.SymbolName name, SymbolInfo.SKILL skill, SlotDefine.GameMode mode)
     {
         var info = new SymbolInfo { m_symbol_name = name, m_wildPoint = SymbolInfo.WILD_POINT.none, m_sprite = new Sprite() };
         switch (name)
@@ -300,7 +300,7 @@ public static class GameScenes
             case SymbolInfo.SymbolName.symbol_bonus: info.m_type = SymbolInfo.TYPE.bonus; info.m_AllowWild = false; break;
             case SymbolInfo.SymbolName.symbol_wild_small: info.m_wildPoint = SymbolInfo.WILD_POINT.x2; break;
             case SymbolInfo.SymbolName.symbol_wild_big:
-                info.m_wildPoint = SymbolInfo.WILD_POINT.x1; info.m_height = SymbolInfo.Height.h3; info.m_WildExpend = true; break;
+                info.m_wildPoint = SymbolInfo.WILD_POINT.x1; info.m_height = SymbolInfo.Height.h3; info.m_WildExpend = mode == SlotDefine.GameMode.ExpendWild; break;
             case SymbolInfo.SymbolName.symbol_skill:
                 info.m_skill = skill; info.m_OnlyOne = true; info.m_FreezingReel = skill == SymbolInfo.SKILL.freezing; break;
             case SymbolInfo.SymbolName.symbol_07: case SymbolInfo.SymbolName.symbol_08: case SymbolInfo.SymbolName.symbol_09:

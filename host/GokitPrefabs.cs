@@ -1,5 +1,6 @@
 // The Gokit prefabs that the code loads from Resources by name, with blank art.
 using UnityEngine;
+using UnityEngine.UI;
 using static Build;
 
 public static class GokitPrefabs
@@ -28,6 +29,18 @@ public static class GokitPrefabs
             var bar = go.AddComponent<GoKit.GoProgressBarNGUI>();
             bar.loading_slider = Add<UISlider>("Slider", go.transform);
             bar.loading_text = Label("Text", go.transform);
+        }));
+    }
+
+    /// <summary>The uGUI GoMessageBox: a title and a button template under a parent.</summary>
+    public static void RegisterMessageBox()
+    {
+        StandInEngine.RegisterResource("GoMessageBox", StandInEngine.CreatePrefab("GoMessageBox", go =>
+        {
+            var box = go.AddComponent<Gokit.GoMessageBox>();
+            box.Title = Add<Text>("Title", go.transform);
+            box.BaseButton = Add<Button>("BaseButton", Go("Buttons", go.transform).transform).gameObject;
+            Add<Text>("Text", box.BaseButton.transform);
         }));
     }
 }

@@ -11,13 +11,7 @@ public static class TutorialScenes
         StandInEngine.RegisterScene("boot", () => Add<GokitTutorials.TutorialGoScene>("TutorialGoScene"));
         foreach (var scene in new[] { Tut.TestScene01, Tut.TestScene02, Tut.TestScene03 })
             StandInEngine.RegisterScene(scene.Value, () => { });
-        StandInEngine.RegisterResource("GoMessageBox", StandInEngine.CreatePrefab("GoMessageBox", go =>
-        {
-            var box = go.AddComponent<Gokit.GoMessageBox>();
-            box.Title = Add<Text>("Title", go.transform);
-            box.BaseButton = Add<Button>("BaseButton", Go("Buttons", go.transform).transform).gameObject;
-            Add<Text>("Text", box.BaseButton.transform);
-        }));
+        GokitPrefabs.RegisterMessageBox();
         StandInEngine.RegisterResource("GoProgressBar", StandInEngine.CreatePrefab("GoProgressBar", go =>
         {
             var bar = go.AddComponent<Gokit.GoProgressBar>();

@@ -40,6 +40,7 @@ public class ReelManager : MonoBehaviour
         go.transform.parent = this.transform;
         Reel newReel = go.GetComponent<Reel>();
         int newIdx = m_Reels.Count;
+        newReel.m_ReelIndex = newIdx;
 
         if (bFirst)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 public class SuppliedTables : JsonTable_DataPaths<Dictionary<int, SuppliedTables>>
 {
     public List<int> suppileds = new List<int>();
+    [Newtonsoft.Json.JsonIgnore]
     public List<int> Supplieds
     {
         get { return suppileds; }

@@ -125,11 +125,11 @@ public class PatchTests : IClassFixture<AssetServer>
         host.Run("key F1", "wait 1");
         Assert.Contains(downloaded, host.Show());
         host.Run("key F2", "wait 1", "key F2", "wait 1");
-        Assert.Contains("in memory: file_sys_block1.ansi x2, tut-bundle-cube x2", host.Show());
+        Assert.Contains("in memory: Android x1, file_sys_block1.ansi x2, tut-bundle-cube x2", host.Show());
         host.Run("key Space", "wait 1");
-        Assert.Contains("in memory: file_sys_block1.ansi x1, tut-bundle-cube x1", host.Show());
+        Assert.Contains("in memory: Android x1, file_sys_block1.ansi x1, tut-bundle-cube x1", host.Show());
         host.Run("key Space", "wait 1");
-        Assert.Contains("in memory: (none)", host.Show());
+        Assert.Contains("in memory: Android x1\n", host.Show());
         host.Run("key F3", "wait 1", "key F3", "wait 1");
         Assert.Contains("cubes: 2", host.Show());
         Assert.Contains("Complted Prepare Downloads", Log(() => host.Run("key F4", "wait 1")));

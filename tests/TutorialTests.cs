@@ -62,7 +62,7 @@ public class TutorialTests
         Assert.Equal(Tut.TestScene01, go.CurScene);
     }
 
-    [Fact] // rules: a switch asked while one runs is dropped; a cut of a scene never added and back with no previous scene do nothing
+    [Fact] // rules: a switch asked while one runs is dropped (the running one loads the latest scene); a cut of a scene never added and back with no previous scene do nothing
     public void GoScene_DroppedSwitchUnknownCutAndNoBack()
     {
         var host = Start(out var go);
@@ -74,8 +74,7 @@ public class TutorialTests
         Assert.True(go.IsLoadLevel(Tut.TestScene01));
         go.gotoScene(Tut.TestScene02);
         go.gotoScene(Tut.TestScene03);
-        go.gotoScene(Tut.TestScene02);
         host.Wait(1);
-        Assert.Equal(new[] { "TestScene02" }, loads);
+        Assert.Equal(new[] { "TestScene03" }, loads);
     }
 }

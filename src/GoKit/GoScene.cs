@@ -78,8 +78,8 @@ namespace Gokit
             IsChangeScene = true;
             if (val != SceneListBase.None) {
                 OnChangeLevelStart(val.Value);
-                // CutAllScene only starts the unload coroutines, so the new scene may begin
-                // loading before the old ones finish unloading.
+                // CutAllScene waits until the old scenes have unloaded, so a restarted scene is
+                // loaded again.
                 yield return CutAllScene();
                 // Reads curScene.Value rather than val, so it loads whatever is current when the
                 // cut returns.

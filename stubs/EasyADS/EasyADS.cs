@@ -14,10 +14,12 @@ public class EasyADS : MonoBehaviour
     public static readonly List<string> Log = new List<string>();
     /// <summary>Only tests set this: purchases then answer paid.</summary>
     public static bool PurchasesPaid;
+    /// <summary>How a video ends: Finished unless a test's own call sets another result.</summary>
+    public static ShowResult VideoResult = ShowResult.Finished;
 
     static EasyADS()
     {
-        StandInEngine.Resetting += () => { Instance = null; Log.Clear(); PurchasesPaid = false; };
+        StandInEngine.Resetting += () => { Instance = null; Log.Clear(); PurchasesPaid = false; VideoResult = ShowResult.Finished; };
     }
 
     static void Write(string entry)
@@ -33,11 +35,11 @@ public class EasyADS : MonoBehaviour
     public static void AnalyticsMsg(string msg) { Write("analytics msg " + msg); }
     public static void AnalyticsScreen(string screen) { Write("analytics screen " + screen); }
 
-    /// <summary>The video plays to its end.</summary>
+    /// <summary>The video plays to its end, or ends as a test set it.</summary>
     public void ShowVideoADS(Action<ShowResult> callback)
     {
-        Write("video ad");
-        if (callback != null) callback(ShowResult.Finished);
+        Write("video ad " + VideoResult);
+        if (callback != null) callback(VideoResult);
     }
 
     public void ShowInterstitial() { Write("interstitial ad"); }

@@ -54,6 +54,7 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>A call kept as a target behaviour and method name (so clones point at their own copy) or as a delegate.</summary>
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();

@@ -9,16 +9,17 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    // Done when constructed. STANDIN_HOSTS ("name=127.0.0.1:8123,...") sends a listed host to the address it gives.
+    // Fetched when constructed, done from the next frame on, as a real request never ends at once. STANDIN_HOSTS ("name=127.0.0.1:8123,...") sends a listed host to the address it gives.
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         public string url { get; }
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
-        public bool isDone => true;
+        readonly int m_frame = Time.frameCount;
+        public bool isDone => Time.frameCount > m_frame;
         public float progress => 1f;
-        public override bool keepWaiting => false;
+        public override bool keepWaiting => !isDone;
         public string text => new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true).ReadToEnd();
 
         public WWW(string url)

@@ -70,6 +70,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            DestroyDue();
             Time.Advance();
             (KeysUp, KeysDown, KeysPending) = (KeysDown, KeysPending, KeysUp);
             KeysPending.Clear();
@@ -90,6 +91,12 @@ namespace UnityEngine
             foreach (var mb in Behaviours())
                 if (Running(mb) && mb.m_started) { GUI.matrix = Matrix4x4.identity; Send(mb, "OnGUI"); }
             RunCoroutines(true);
+            DestroyDue();
+        }
+
+        // Also run before a frame: what the host destroyed between frames ends with the frame it acted in.
+        static void DestroyDue()
+        {
             while (true)
             {
                 var due = s_destroys.Where(d => d.time <= Time.Now).ToList();
