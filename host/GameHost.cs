@@ -94,17 +94,18 @@ public class GameHost
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         Type type = FindType(typeName);
         if (type == null) return "no type " + typeName;
-        var component = Object.FindObjectsOfType(type).OfType<MonoBehaviour>().LastOrDefault();
-        if (component == null) return "no active " + typeName;
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length);
         if (method == null) return "no method " + target;
+        var component = typeof(Object).IsAssignableFrom(type) ? Object.FindObjectsOfType(type).OfType<MonoBehaviour>().LastOrDefault() : null;
+        if (component == null && !method.IsStatic) return "no active " + typeName;
         var ps = method.GetParameters();
         var values = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
             values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
         object result = method.Invoke(method.IsStatic ? null : component, values);
         if (result is IEnumerator routine) component.StartCoroutine(routine);
+        else if (result != null) return result.ToString();
         return null;
     }
 

@@ -55,7 +55,11 @@ public sealed class AssetServer : IDisposable
         process.WaitForExit();
     }
 
-    public void Dispose() { if (!process.HasExited) Stop(); }
+    public void Dispose()
+    {
+        if (!process.HasExited) Stop();
+        Environment.SetEnvironmentVariable("STANDIN_HOSTS", null);
+    }
 }
 
 public class PatchTests : IClassFixture<AssetServer>

@@ -125,7 +125,7 @@ namespace Gokit
             while (RequestAddList.Count > 0) yield return null;
 
             foreach (var key in SucceedList.ToList()) {
-                StartCoroutine(_CutScene(key));
+                yield return _CutScene(key);
             }
         }
 
