@@ -49,6 +49,8 @@ namespace UnityEngine
                 if (address.Length > 1) b.Port = int.Parse(address[1]);
                 return b.Uri;
             }
+            // The reserved .example names never resolve: fail as a lookup would, without asking the network.
+            if (uri.Host.EndsWith(".example", StringComparison.OrdinalIgnoreCase)) throw new Exception("Name or service not known (" + uri.Host + ")");
             return uri;
         }
 
