@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal static double Now;
         public static float time => (float)Now;
-        public static float realtimeSinceStartup => (float)Now;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -57,7 +56,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static bool isPlaying => true;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
@@ -81,7 +79,7 @@ namespace UnityEngine
     // Kept as one JSON file, prefs.json, in Application.persistentDataPath; written on every change.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+        static readonly Dictionary<string, string> s_values = new Dictionary<string, string>();
         static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.json");
 
         internal static void Load()
@@ -89,7 +87,7 @@ namespace UnityEngine
             s_values.Clear();
             if (!File.Exists(FilePath)) return;
             foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-                s_values[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value.Type == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+                s_values[p.Name] = (string)p.Value;
         }
 
         public static void Save()
@@ -98,15 +96,9 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(s_values, Formatting.Indented));
         }
 
-        static void Set(string key, object value) { s_values[key] = value; Save(); }
-        public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static int GetInt(string key, int defaultValue = 0) => s_values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => s_values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => s_values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static void SetString(string key, string value) { s_values[key] = value; Save(); }
+        public static string GetString(string key, string defaultValue = "") => s_values.TryGetValue(key, out var v) ? v : defaultValue;
         public static bool HasKey(string key) => s_values.ContainsKey(key);
-        public static void DeleteKey(string key) { s_values.Remove(key); Save(); }
         public static void DeleteAll() { s_values.Clear(); Save(); }
     }
 
@@ -147,8 +139,6 @@ namespace UnityEngine
             return so;
         }
     }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public class Logger
     {

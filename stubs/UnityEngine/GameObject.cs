@@ -115,6 +115,5 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => StandInEngine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
         public void StopCoroutine(IEnumerator routine) => StandInEngine.StopCoroutines(this, routine);
-        public void StopAllCoroutines() => StandInEngine.StopCoroutines(this, null);
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public string name { get => GetName(); set => SetName(value); }
         internal virtual string GetName() => m_name;
         internal virtual void SetName(string value) => m_name = value;
-        public int GetInstanceID() => m_id;
         public override string ToString() => (this ? name : "null") + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
         public override int GetHashCode() => m_id;

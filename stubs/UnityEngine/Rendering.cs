@@ -12,8 +12,6 @@ namespace UnityEngine
         [field: SerializeField] public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         [field: SerializeField] public int cullingMask { get; set; } = -1;
         [field: SerializeField] public float depth { get; set; }
-        [field: SerializeField] public bool orthographic { get; set; }
-        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
 
         // The first enabled camera tagged MainCamera, else the first enabled camera.
         public static Camera main

@@ -57,7 +57,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build) => Builders[name] = build;
         public static void RegisterResource(string path, Object asset) => Registered[path] = asset;
-        public static T CreateAsset<T>(string name) where T : ScriptableObject { var a = ScriptableObject.CreateInstance<T>(); a.name = name; return a; }
         public static void LoadFirstScene(string name) => SceneManager.LoadScene(name);
         public static void PressKey(KeyCode key) => KeysPending.Add(key);
 

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] List<UnityAction> m_listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_listeners.Add(call);
-        public void RemoveListener(UnityAction call) => m_listeners.Remove(call);
-        public void RemoveAllListeners() => m_listeners.Clear();
         public void Invoke() { foreach (var call in m_listeners.ToArray()) call(); }
     }
 }
@@ -31,7 +29,6 @@ namespace UnityEngine.UI
 
     public class Button : MonoBehaviour
     {
-        [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public Events.UnityEvent onClick { get; set; } = new Events.UnityEvent();
     }
 
