@@ -89,8 +89,7 @@ public static class GameScenes
         var slot = Go("Slot", manager.root.transform);
         slot.AddComponent<EventFreeSpinMode>();
         manager.m_curSlot = slot.AddComponent<Slot>();
-        slot.AddComponent<SlotLines>();
-        var lines = slot.GetComponent<SlotLines>();
+        var lines = slot.AddComponent<SlotLines>();
         lines.m_lineRoot = Go("Lines", slot.transform).transform;
         lines.m_lineMaterial = new Material();
         lines.m_ColorPallets = new[] { Color.red, Color.white, new Color(0f, 1f, 0f, 1f), new Color(0f, 0f, 1f, 1f) };
@@ -208,9 +207,8 @@ public static class GameScenes
             Sprite("Symbol", content.transform);
             Label("Pays", content.transform);
         }
-        Button("Button_GoShop", popup("Popup_Shop_Alarm").AddComponent<Popup_Shop_Alarm>().transform, null);
-        var alarm = list.Last().GetComponent<Popup_Shop_Alarm>();
-        EventDelegate.Set(alarm.transform.Find("Button_GoShop").GetComponent<UIButton>().onClick, alarm.OnButtonShop);
+        var alarm = popup("Popup_Shop_Alarm").AddComponent<Popup_Shop_Alarm>();
+        Button("Button_GoShop", alarm.transform, alarm.OnButtonShop);
         var shop = popup("Popup_Shop").AddComponent<Popup_Shop>();
         shop.m_contents = ShopTable.Instance.Keys.Select(id =>
         {

@@ -37,6 +37,9 @@ public class GameTests
     /// <summary>Leaves play for the menu through the back key, as a player would.</summary>
     static void ToMenu(GameHost h) { h.Run("key Escape", "click OK", "wait 2"); }
 
+    /// <summary>Takes the daily wheel's reward (none), which closes it and gives the menu its input back.</summary>
+    static void CloseWheel(GameHost h) { h.Run("call UI_WheelGame.EndGame 0", "wait 2"); }
+
     static GameObject Find(string name) { return StandInEngine.AllLiveObjects.Last(g => g.name == name && g.activeInHierarchy); }
 
     static ulong LastWin { get { return ((SlotWin)GameHost.Get(Slot.Instance, "slotWin")).m_total_win; } }
@@ -64,8 +67,7 @@ public class GameTests
         var h = Game();
         Spin(h);
         ToMenu(h);
-        h.Command("call UI_WheelGame.EndGame 0");
-        h.Wait(2);
+        CloseWheel(h);
         string menu = h.Command("show");
         Assert.Contains("Stage_Slot001: Classic - OPEN", menu);
         Assert.Contains("Stage_Slot002: Tetris - Level 2 (locked)", menu);
@@ -451,7 +453,8 @@ public class GameTests
         Spin(h);
         Save.CurLevel = 50;
         ToMenu(h);
-        h.Run("call UI_WheelGame.EndGame 0", "wait 2", "click Stage_Slot001", "wait 2");
+        CloseWheel(h);
+        h.Run("click Stage_Slot001", "wait 2");
         Assert.Equal(UI_Popup.PopupState.LikeUs, Popup);
         h.Command("click Button_LikeUs");
         Assert.Contains("open url", EasyADS.Log);
@@ -494,7 +497,8 @@ public class GameTests
         var h = Game();
         Spin(h);
         ToMenu(h);
-        h.Run("call UI_WheelGame.EndGame 0", "wait 2", "call UI_Menu.OnDeveloperMode_Press", "wait 4");
+        CloseWheel(h);
+        h.Run("call UI_Menu.OnDeveloperMode_Press", "wait 4");
         Assert.False(main.UsingDevMode);
         h.Run("wait 1.2", "call UI_Menu.OnDeveloperMode_Release");
         Assert.True(main.UsingDevMode);
@@ -516,7 +520,8 @@ public class GameTests
         Assert.Contains("message box: go to the lobby?", h.Command("show"));
         h.Run("click Cancel", "click Button_Home", "wait 2");
         Assert.Equal(SceneList.menu, Singleton<GoScene>.Instance.CurScene);
-        h.Run("call UI_WheelGame.EndGame 0", "wait 2", "key Escape");
+        CloseWheel(h);
+        h.Run("key Escape");
         Assert.Contains("message box: Quit?", h.Command("show"));
         h.Command("click OK");
         Assert.True(h.Quit);
@@ -532,7 +537,8 @@ public class GameTests
         Assert.Contains("banner hidden", EasyADS.Log);
         Assert.DoesNotContain(EasyADS.Log, l => l.StartsWith("video ad"));
         Save.CurLevel = 4;
-        h.Run("call UI_WheelGame.EndGame 0", "wait 2", "click Stage_Slot001", "wait 2");
+        CloseWheel(h);
+        h.Run("click Stage_Slot001", "wait 2");
         ToMenu(h);
         Assert.Contains(EasyADS.Log, l => l.StartsWith("video ad"));
     }
