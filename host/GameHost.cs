@@ -18,15 +18,16 @@ public class GameHost
     public bool Quit { get { return StandInEngine.QuitRequested; } }
 
     /// <summary>Resets the engine and the game's static state on the data folder, registers the
-    /// program's scenes and loads its boot scene.</summary>
-    public static GameHost Start(string program, string dataDir)
+    /// program's scenes and loads its boot scene; freeSpins is scene_play's free-spin setting.</summary>
+    public static GameHost Start(string program, string dataDir, bool freeSpins = true)
     {
         ResetGameStatics();
         StandInEngine.Reset(dataDir);
         var host = new GameHost { Program = program };
+        GameScenes.UsingFreeSpinMode = freeSpins;
         switch (program)
         {
-            case "game": GameScenes.Register(); break;
+            case "game": case "intro": GameScenes.Register(program == "intro"); break;
             case "tutorial": TutorialScenes.Register(); break;
             case "patch": PatchScenes.Register(); break;
             default: throw new ArgumentException("unknown program: " + program);
@@ -148,7 +149,7 @@ public class GameHost
         var goScene = Gokit.Singleton<Gokit.GoScene>.Instance;
         sb.AppendLine("scene: " + (goScene != null ? goScene.CurScene.Value : "-") + " (loaded: " + string.Join(", ", scenes)
             + "; active: " + SceneManager.GetActiveScene().name + ")");
-        if (Program == "game") GameScenes.Show(sb);
+        if (Program == "game" || Program == "intro") GameScenes.Show(sb);
         else if (Program == "patch") PatchScenes.Show(sb);
         foreach (var box in Object.FindObjectsOfType<GoKit.GoMessageBoxNGUI>())
             sb.AppendLine("message box: " + box.m_label_Des.text + " [" + string.Join("/", box.GetComponentsInChildren<UIButton>().Select(b => b.name)) + "]");

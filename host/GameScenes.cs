@@ -13,13 +13,14 @@ public static class GameScenes
     static readonly SymbolInfo.SKILL[] MachineSkills = { SymbolInfo.SKILL.change_vertical, SymbolInfo.SKILL.change_random,
         SymbolInfo.SKILL.change_vertical_big, SymbolInfo.SKILL.change_bomb, SymbolInfo.SKILL.freezing };
 
-    /// <summary>The free-spin setting of scene_play, as its inspector holds it; a test may change it
-    /// as the scene would (the bonus game needs it off).</summary>
+    /// <summary>The free-spin setting of scene_play, as its inspector holds it (the bonus game needs
+    /// it off); set by the host's start.</summary>
     public static bool UsingFreeSpinMode = true;
 
-    public static void Register()
+    /// <summary>Registers the game's scenes; the intro's boot scene also holds UI_Intro.</summary>
+    public static void Register(bool intro = false)
     {
-        StandInEngine.RegisterScene("boot", Boot);
+        StandInEngine.RegisterScene("boot", () => { Boot(); if (intro) Add<UI_Intro>("UI_Intro"); });
         StandInEngine.RegisterScene(SceneList.menu.Value, Menu);
         StandInEngine.RegisterScene(SceneList.play.Value, Play);
         StandInEngine.RegisterScene(SceneList.wheel.Value, Wheel);

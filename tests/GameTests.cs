@@ -227,13 +227,10 @@ public class GameTests
         h.Wait(1);
         Assert.True(Slot.Instance.eventFreeSpinMode.IsFreeSpinMode);
         Until(h, () => !Slot.Instance.eventFreeSpinMode.IsFreeSpinMode, 120);
-        Until(h, () => Popup == UI_Popup.PopupState.freespinWin || !Slot.Instance.IsPlayingSlotMachine);
-        if (Popup == UI_Popup.PopupState.freespinWin)
-        {
-            h.Wait(3.5f);
-            Assert.Equal(UI_DoubleUpMode.Instance.TotalWin.ToString("#,##0"), UI_Popup.Instance.m_goPopups[3].GetComponent<Popup_Win_FreeSpin>().labelWin.text);
-            h.Command("click Button_Close");
-        }
+        Until(h, () => Popup == UI_Popup.PopupState.freespinWin);
+        h.Wait(3.5f);
+        Assert.Equal(UI_DoubleUpMode.Instance.TotalWin.ToString("#,##0"), UI_Popup.Instance.m_goPopups[3].GetComponent<Popup_Win_FreeSpin>().labelWin.text);
+        h.Command("click Button_Close");
         Idle(h);
         Assert.Equal(6ul, Save.TotalSpinCount);
         Assert.Equal(credits, Save.CurCredits);
@@ -243,9 +240,7 @@ public class GameTests
     [Fact]
     public void Job11_ThreeBonusSymbolsAddTheBonusSceneWhenFreeSpinsAreOff()
     {
-        GameScenes.UsingFreeSpinMode = false;
-        var h = TestHost.Start("game");
-        GameScenes.UsingFreeSpinMode = true;
+        var h = TestHost.Start("game", freeSpins: false);
         Spin(h, 4);
         h.Wait(1);
         Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("bonus_01").isLoaded);
@@ -256,14 +251,12 @@ public class GameTests
     /// machine's skill symbol another skill first, as its asset could hold.</summary>
     static GameHost Machine(string id, SymbolInfo.SKILL? skill = null, bool freeSpins = true, bool tutorial = true)
     {
-        GameScenes.UsingFreeSpinMode = freeSpins;
-        var h = GameHost.Start("game", TestHost.NewDataDir());
+        var h = GameHost.Start("game", TestHost.NewDataDir(), freeSpins);
         SlotManager.SelectSlot((SlotManager.SelectSlotID)Enum.Parse(typeof(SlotManager.SelectSlotID), id));
         if (skill != null) Resources.Load<SlotResource>(id).m_Pack.Find(p => p.m_info.m_symbol_name == SymbolInfo.SymbolName.symbol_skill).m_info.m_skill = skill.Value;
         Resources.Load<SlotResource>(id).UsingTutorialMode &= tutorial;
         RNGManager.rng = new MersenneTwister(7);
         h.Wait(1);
-        GameScenes.UsingFreeSpinMode = true;
         return h;
     }
 
@@ -580,11 +573,9 @@ public class GameTests
     [Fact]
     public void Job26_IntroWaitsTwoSecondsThenGoesToTheMenu()
     {
-        var h = Game();
-        new GameObject("Intro").AddComponent<UI_Intro>();
-        h.Wait(1.5f);
+        var h = TestHost.Start("intro");
         Assert.Equal(SceneList.play, Singleton<GoScene>.Instance.CurScene);
-        h.Wait(1);
+        h.Wait(1.5f);
         Assert.Equal(SceneList.menu, Singleton<GoScene>.Instance.CurScene);
     }
 

@@ -14,9 +14,9 @@ public static class TestHost
         return dir;
     }
 
-    public static GameHost Start(string program, string dataDir = null)
+    public static GameHost Start(string program, string dataDir = null, bool freeSpins = true)
     {
-        var host = GameHost.Start(program, dataDir ?? NewDataDir());
+        var host = GameHost.Start(program, dataDir ?? NewDataDir(), freeSpins);
         host.Wait(1f);
         return host;
     }
