@@ -24,10 +24,9 @@ public class GameHost
         ResetGameStatics();
         StandInEngine.Reset(dataDir);
         var host = new GameHost { Program = program };
-        GameScenes.UsingFreeSpinMode = freeSpins;
         switch (program)
         {
-            case "game": case "intro": GameScenes.Register(program == "intro"); break;
+            case "game": case "intro": GameScenes.Register(program == "intro", freeSpins); break;
             case "tutorial": TutorialScenes.Register(); break;
             case "patch": PatchScenes.Register(); break;
             default: throw new ArgumentException("unknown program: " + program);

@@ -13,16 +13,13 @@ public static class GameScenes
     static readonly SymbolInfo.SKILL[] MachineSkills = { SymbolInfo.SKILL.change_vertical, SymbolInfo.SKILL.change_random,
         SymbolInfo.SKILL.change_vertical_big, SymbolInfo.SKILL.change_bomb, SymbolInfo.SKILL.freezing };
 
-    /// <summary>The free-spin setting of scene_play, as its inspector holds it (the bonus game needs
-    /// it off); set by the host's start.</summary>
-    public static bool UsingFreeSpinMode = true;
-
-    /// <summary>Registers the game's scenes; the intro's boot scene also holds UI_Intro.</summary>
-    public static void Register(bool intro = false)
+    /// <summary>Registers the game's scenes; the intro's boot scene also holds UI_Intro, and
+    /// freeSpins is scene_play's free-spin setting as its inspector holds it (the bonus game needs it off).</summary>
+    public static void Register(bool intro, bool freeSpins)
     {
         StandInEngine.RegisterScene("boot", () => { Boot(); if (intro) Add<UI_Intro>("UI_Intro"); });
         StandInEngine.RegisterScene(SceneList.menu.Value, Menu);
-        StandInEngine.RegisterScene(SceneList.play.Value, Play);
+        StandInEngine.RegisterScene(SceneList.play.Value, () => Play(freeSpins));
         StandInEngine.RegisterScene(SceneList.wheel.Value, Wheel);
         StandInEngine.RegisterScene(SceneList.bonus_01.Value, () => { });
         GokitPrefabs.RegisterNGUI();
@@ -70,13 +67,13 @@ public static class GameScenes
         wheel.root = Sprite("Wheel", wheel.transform);
     }
 
-    static void Play()
+    static void Play(bool freeSpins)
     {
         var define = Add<SlotDefine>("SlotDefine");
         define.NEXT_COUNT_ADD = 2;
         define.WAIT_COUNT_ADD = 10;
         define.StopTweenTimer = 0.3f;
-        define.UsingFreeSpinMode = UsingFreeSpinMode;
+        define.UsingFreeSpinMode = freeSpins;
 
         var camera = Add<Camera>("Main Camera");
         camera.gameObject.tag = "MainCamera";
