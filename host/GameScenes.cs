@@ -289,7 +289,7 @@ public static class GameScenes
     /// machine's skill, and the big wild expands on the expanding-wild machine.</summary>
     static SymbolInfo SymbolInfoOf(SymbolInfo.SymbolName name, SymbolInfo.SKILL skill, SlotDefine.GameMode mode)
     {
-        var info = new SymbolInfo { m_symbol_name = name, m_wildPoint = SymbolInfo.WILD_POINT.none, m_sprite = new Sprite() };
+        var info = new SymbolInfo { m_symbol_name = name, m_sprite = new Sprite() };
         switch (name)
         {
             case SymbolInfo.SymbolName.symbol_scatter: info.m_type = SymbolInfo.TYPE.scatter; info.m_AllowWild = false; break;

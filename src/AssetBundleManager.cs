@@ -126,9 +126,11 @@ public class AssetBundleManager
 
 		string localFilePath = dir + "/" + assetBundleName;
 		// FileMode.Create overwrites any older copy of the same bundle.
-		System.IO.FileStream fileStream = new System.IO.FileStream (localFilePath, System.IO.FileMode.Create);
-		fileStream.Write (bytes, 0, bytes.Length);
-		fileStream.Close ();
+		using (System.IO.FileStream fileStream = new System.IO.FileStream (localFilePath, System.IO.FileMode.Create))
+		{
+			fileStream.Write (bytes, 0, bytes.Length);
+			fileStream.Close ();
+		}
 	}
 
 	///-----------------------

@@ -93,7 +93,7 @@ public static class AssetBundleSetting
         if (m_AssetBundleManifest == null)
         {
             //プレッフィックスなしで、AssetBundleManifestファイルを取得する
-            string path = "Android/AssetBundleManifest";
+            string path = AssetBundlePath.GetPlatformForAssetBundles () + "/AssetBundleManifest";
             // The manifest loads through the same path as other bundles. LoadBundle succeeds
             // without loading anything when the name is absent from the server table, and the
             // manifest then stays null.

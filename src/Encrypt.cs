@@ -9,9 +9,10 @@ using System;
 /// </summary>
 public static class Encrypt {
     /// <summary>
-    /// 암호화에 사용할 키.
+    /// 암호화에 사용할 키. The setting ENCRYPT_KEY gives it; without the setting the built-in key
+    /// stays, so texts encrypted before still decrypt.
     /// </summary>
-    public static string KEY = "12345678901234567890123456789012";
+    public static string KEY = Environment.GetEnvironmentVariable("ENCRYPT_KEY") ?? "12345678901234567890123456789012";
 
     /// <summary>
     /// 암호화 키의 바이트 표현.
@@ -35,8 +36,8 @@ public static class Encrypt {
 
         using (Rijndael _rijn = Rijndael.Create())
         {
-            // The key string is 32 ASCII characters, so KEY_BYTES is 32 bytes and Rijndael uses a
-            // 256-bit key; a key of another byte length throws here.
+            // The built-in key string is 32 ASCII characters, so KEY_BYTES is 32 bytes and Rijndael
+            // uses a 256-bit key; a key of a length other than 16, 24 or 32 bytes throws here.
             _rijn.Key = KEY_BYTES;
 
             ICryptoTransform _transform = _rijn.CreateEncryptor(_rijn.Key, _rijn.IV);

@@ -176,6 +176,10 @@ public class JsonTable<T> where T : new()
             Debug.LogErrorFormat("Failed ReadToEnd {0}", e.Message);
             return default(T);
         }
+        finally {
+            sr.Close();
+            fs.Close();
+        }
         
         if (string.IsNullOrEmpty(jsonStr)) {
             Debug.LogError("string is null");
@@ -183,8 +187,6 @@ public class JsonTable<T> where T : new()
         }
 	
         var ret = DeSerializeJsonToObject(jsonStr);
-        sr.Close();
-        fs.Close();
 
         Debug.Log("Table Load Json(save) File: " + path);
 

@@ -17,7 +17,7 @@ public class PayLineIndex : IEquatable<PayLineIndex>
 
 	public override int GetHashCode()
 	{
-		return this.symbolID;
+		return x * 31 + y;
 	}
 
 	public override bool Equals(object obj)

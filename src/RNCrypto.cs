@@ -13,7 +13,7 @@ public class RNCrypto : MonoBehaviour
         // based on:
         // http://stackoverflow.com/questions/3074481/generating-random-numbers-in-the-range-255255-using-rngcryptoserviceprovider
         
-        var generator = new System.Security.Cryptography.RNGCryptoServiceProvider() ;
+        using var generator = new System.Security.Cryptography.RNGCryptoServiceProvider() ;
         
         // It has to be a positive number, so if we want a range from 5 to 20 for example:
         // 20 - 5 = 15 

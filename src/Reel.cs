@@ -232,6 +232,7 @@ public class Reel : SymbolList {
 			reel = Slot.Reel.GetReel( i );
 			if( reel != null && reel.m_reelState != ReelState.Freezing )
 				break;
+			reel = null;
 		}
 
 		if( reel == null ) return;

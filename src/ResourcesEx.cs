@@ -9,16 +9,17 @@ public class ResourcesEx : AssetBundleManager
 
 
     /// <summary>
-    /// The first result for each path is cached, even null, so a missing asset is not looked up
-    /// again.
+    /// The first result for each path and type is cached, even null, so a missing asset is not
+    /// looked up again.
     /// </summary>
     public static T Load<T>(string path) where T : UnityEngine.Object
     {
-        if (!resourceCache.ContainsKey(path))
+        string key = typeof(T).FullName + ":" + path;
+        if (!resourceCache.ContainsKey(key))
         {
-            resourceCache.Add(path, Resources.Load<T>(path));
+            resourceCache.Add(key, Resources.Load<T>(path));
         }
-        return (T)resourceCache[path];
+        return (T)resourceCache[key];
     }
 
     #endregion

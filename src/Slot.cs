@@ -270,8 +270,8 @@ public class Slot : Singleton<Slot>
     {
         string url = "http://paytables.example/tables/" + fileName + ".txt";
         WWW www = new WWW(url);
-        // Gives up after 3 seconds of game time; on timeout or error the callback is never called
-        // and LoadTables falls back to the bundled table.
+        // Gives up after 3 seconds of game time; on timeout, error or an unreadable table the
+        // callback is never called and LoadTables falls back to the bundled table.
         float timeOut = Time.time + 3f;
         bool bTimeOutError = false;
         while (!www.isDone)
@@ -286,15 +286,22 @@ public class Slot : Singleton<Slot>
         if (bTimeOutError)
         {
             Debug.LogError("TimeOut");
+            www.Dispose();
             yield break;
         }
         if (www.error != null)
         {
             Debug.LogError("Download Failed:" + www.error);
+            www.Dispose();
             yield break;
         }
         PayOutTables table = new PayOutTables();
-        table.Load(www.text);
+        if (table.Load(www.text) == null)
+        {
+            Debug.LogError("Download Failed:" + url);
+            www.Dispose();
+            yield break;
+        }
         Debug.LogWarning("Download Completed:" + url);
         www.Dispose();
         CompleteDownlad(table, fileName);
@@ -395,7 +402,7 @@ public class Slot : Singleton<Slot>
         // If the bet cannot be paid, any pending double-up winnings are cashed out first and the
         // deduction is tried once more.
         bool result = JsonTable_SavePath<SaveSlotTable>.Instance.DecreaseCredits(LevelManager.Instance.totalBet);
-        if (!result)
+        if (!result && UI_DoubleUpMode.Instance != null)
         {
             UI_DoubleUpMode.Instance.DoCashOutNow();
             return JsonTable_SavePath<SaveSlotTable>.Instance.DecreaseCredits(LevelManager.Instance.totalBet);
@@ -597,7 +604,9 @@ public class Slot : Singleton<Slot>
                 UI_Button_Spin.Instance.SetButtonState(UI_Button_Spin.Button_State.snap);
             }
         }
-        else
+        // A press while a gamble plays or a reel still moves neither pays nor spins, since
+        // BeginSlotMachine would refuse it.
+        else if (Reel.IsStopAll() && (UI_DoubleUpMode.Instance == null || UI_DoubleUpMode.Instance.IsPlaying == false))
         {
             IsAutoSpin = auto;
             // Free spins cost no credits; other spins pay the bet here, before the coroutine

@@ -86,7 +86,7 @@ public class SymbolInfo
     public SKILL m_skill = SKILL.none;
     public Height m_height = Height.h1;
     public string m_anygroup = string.Empty;
-    public WILD_POINT m_wildPoint = WILD_POINT.x1;
+    public WILD_POINT m_wildPoint = WILD_POINT.none;
     public bool m_WildExpend = false;
     public bool m_FreezingReel = false;
     public bool m_OnlyOne = false;

@@ -151,8 +151,9 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
             }
 
             // Credits are added before the label animation, so leaving the scene mid-animation
-            // cannot lose the prize.
-            JsonTable_SavePath<SaveSlotTable>.Instance.IncreaseCredits(m_total_win);
+            // cannot lose the prize. During free spins each win was credited as it came.
+            if (false == m_bIsFreeSpinMode)
+                JsonTable_SavePath<SaveSlotTable>.Instance.IncreaseCredits(m_total_win);
 
             // Any count-up still running is snapped to the prize before the new one starts, so the
             // label does not jump.
@@ -183,8 +184,10 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
             SetLabelTotalWin(0);
         }
 
-        // Clearing the prize here ensures a later cash-out has nothing left to credit.
-        m_total_win = 0;
+        // Clearing the prize here ensures a later cash-out has nothing left to credit. During free
+        // spins it stays as the running total that the result popup shows.
+        if (false == m_bIsFreeSpinMode)
+            m_total_win = 0;
         m_win_count = 0;
 
         IsCashOut = false;
@@ -196,8 +199,8 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
 
         UI_DoubleUpButtonGroup.Instance.SetActiveButtonGrp(false);
 
-        // During free spins the wins were already credited by BeginFreeSpinMode, so no cash-out
-        // happens here.
+        // During free spins the wins were already credited as they came, so no cash-out happens
+        // here.
         if (false == m_bIsFreeSpinMode)
         {
             yield return DoCashOut(delayTimer);
@@ -208,8 +211,9 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
     {
         m_bIsFreeSpinMode = true;
 
-        // The first free-spin win is credited after a 0.2 second delay instead of being offered
-        // for double-up.
+        // The first free-spin win is credited at once instead of being offered for double-up; the
+        // cash-out after 0.2 seconds only plays its effect.
+        JsonTable_SavePath<SaveSlotTable>.Instance.IncreaseCredits(win);
         StartCoroutine(DoCashOut(0.2f));
 
         SetLabelTotalWin(m_total_win);
@@ -217,6 +221,7 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
 
     void PlayFreeSpinMode(ulong win)
     {
+        JsonTable_SavePath<SaveSlotTable>.Instance.IncreaseCredits(win);
         SetLabelTotalWin(m_total_win);
     }
 
@@ -285,6 +290,8 @@ public class UI_DoubleUpMode : Gokit.Singleton<UI_DoubleUpMode>
                 // The first normal win after free spins ends the mode and waits for the result
                 // popup.
                 yield return EndFreeSpinMode(win);
+                // The free-spin wins are credited already; only this win is offered for double-up.
+                m_total_win = win;
             }
 
             // The gamble buttons appear only for manual spins with a nonzero prize. Auto spins

@@ -116,6 +116,10 @@ public class UI_HUD : Gokit.Singleton<UI_HUD>
         {
             EasyADS.Instance.UpdateRanking("Ranking", (long)JsonTable_SavePath<SaveSlotTable>.Instance.CurCredits, CallbackButtonRank);
         }
+        else
+        {
+            GoKit.GoWaitingNGUI.EndLoading();
+        }
     }
 
     public void OnButtonFacebook()

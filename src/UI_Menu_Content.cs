@@ -12,12 +12,13 @@ public class UI_Menu_Content : MonoBehaviour
     public UILabel m_labelTitle;
     public UILabel m_labelLevel;
     /// <summary>
-    /// Stages start locked until UnLockWorld runs. LockWorld only changes the visuals.
+    /// Stages start locked until UnLockWorld runs; LockWorld locks them again.
     /// </summary>
     public bool m_bLock = true;
 
 	public void LockWorld (int i) 
     {
+        m_bLock = true;
         m_labelLevel.text = "Level " + i;
         m_goLock.SetActive (true);
 	}

@@ -15,7 +15,7 @@ public class iAudio : Singleton<iAudio>
     {
         get
         {
-            return AudioController.IsSoundMuted();
+            return !AudioController.IsSoundMuted();
         }
     }
 

@@ -216,6 +216,7 @@ public class GameTests
     public void Job10_ScattersGiveFreeSpinsThatRunWithoutABet(int layout, int spins)
     {
         var h = Machine("Slot001", null, true, false);
+        ulong before = Save.CurCredits - LevelManager.Instance.totalBet;
         h.Command("call Slot.DoInput false " + layout);
         Until(h, () => Slot.Instance.eventFreeSpinMode.GetFreeSpinCount > 0);
         Assert.Equal(spins, Slot.Instance.eventFreeSpinMode.GetFreeSpinCount);
@@ -223,17 +224,18 @@ public class GameTests
         if (layout != 1) return;
         h.Wait(4);
         Assert.True(((GameObject)GameHost.Get(UI_SlotFrame.Instance, "freespin_mode")).activeSelf);
-        ulong credits = Save.CurCredits;
         h.Wait(1);
         Assert.True(Slot.Instance.eventFreeSpinMode.IsFreeSpinMode);
         Until(h, () => !Slot.Instance.eventFreeSpinMode.IsFreeSpinMode, 120);
         Until(h, () => Popup == UI_Popup.PopupState.freespinWin);
         h.Wait(3.5f);
-        Assert.Equal(UI_DoubleUpMode.Instance.TotalWin.ToString("#,##0"), UI_Popup.Instance.m_goPopups[3].GetComponent<Popup_Win_FreeSpin>().labelWin.text);
+        ulong total = UI_DoubleUpMode.Instance.TotalWin;
+        Assert.Equal(total.ToString("#,##0"), UI_Popup.Instance.m_goPopups[3].GetComponent<Popup_Win_FreeSpin>().labelWin.text);
         h.Command("click Button_Close");
         Idle(h);
         Assert.Equal(6ul, Save.TotalSpinCount);
-        Assert.Equal(credits, Save.CurCredits);
+        // the free-spin wins are credited; only the last spin's win is left for double-up
+        Assert.Equal((before + total, LastWin), (Save.CurCredits + UI_DoubleUpMode.Instance.TotalWin, UI_DoubleUpMode.Instance.TotalWin));
         Assert.False(((GameObject)GameHost.Get(UI_SlotFrame.Instance, "freespin_mode")).activeSelf);
     }
 
@@ -290,6 +292,8 @@ public class GameTests
         Idle(h);
         Spin(h, 9);
         Assert.Equal(0, frozen.Count);
+        // the frozen copies are keyed by position alone
+        Assert.Single(new System.Collections.Generic.HashSet<PayLineIndex> { new PayLineIndex(1, 2) { symbolID = 3 }, new PayLineIndex(1, 2) });
     }
 
     [Fact]
@@ -361,8 +365,8 @@ public class GameTests
         Spin(h);
         ulong credits = Save.CurCredits;
         Assert.Equal(5000ul, UI_DoubleUpMode.Instance.TotalWin);
-        h.Run("click Button_Black", "wait 4");
-        Assert.Equal(10000ul, UI_DoubleUpMode.Instance.TotalWin);
+        h.Run("click Button_Black", "call Slot.DoInput false", "wait 4"); // a spin pressed while the gamble plays neither pays nor spins
+        Assert.Equal((10000ul, credits, 1ul), (UI_DoubleUpMode.Instance.TotalWin, Save.CurCredits, Save.TotalSpinCount));
         h.Run("click Button_CashOut", "wait 1");
         Assert.Equal(credits + 10000, Save.CurCredits);
         Assert.Equal(0ul, UI_DoubleUpMode.Instance.TotalWin);
@@ -605,6 +609,24 @@ public class GameTests
         Assert.Equal(40000ul, UI_DoubleUpMode.Instance.TotalWin);
         h.Run("click Button_Red", "wait 4");
         Assert.Equal(0ul, UI_DoubleUpMode.Instance.TotalWin);
+    }
+
+    [Fact] // rule: free-spin wins, the first one too, are credited as they come and add up for the result popup
+    public void FreeSpinWinsAreCreditedAtOnceAndAddUp()
+    {
+        var h = Game();
+        ulong credits = Save.CurCredits;
+        var doubleUp = UI_DoubleUpMode.Instance;
+        doubleUp.StartCoroutine(doubleUp.BeginGame(true, true, true, 1000));
+        h.Wait(1);
+        doubleUp.StartCoroutine(doubleUp.BeginGame(true, true, true, 2000));
+        h.Wait(1);
+        Assert.Equal(credits + 3000, Save.CurCredits);
+        doubleUp.StartCoroutine(doubleUp.BeginGame(false, false, true, 500));
+        h.Wait(3.5f);
+        Assert.Equal("3,500", UI_Popup.Instance.m_goPopups[3].GetComponent<Popup_Win_FreeSpin>().labelWin.text);
+        h.Run("click Button_Close", "wait 1");
+        Assert.Equal((credits + 3000, 500ul), (Save.CurCredits, doubleUp.TotalWin));
     }
 
     [Fact]

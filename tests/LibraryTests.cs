@@ -125,7 +125,7 @@ public class LibraryTests
     {
         TestHost.Start("game");
         var audio = iAudio.Instance;
-        Assert.True(audio.IsActiveSound());
+        Assert.True(audio.IsActiveSound() && audio.IsActiveFX);
         audio.SetActiveSound(false);
         Assert.Equal((0f, false, true), (AudioController.GetGlobalVolume(), audio.IsActiveSound(), audio.IsActiveSound("FX")));
         audio.ToggleSound();

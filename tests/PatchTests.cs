@@ -136,6 +136,8 @@ public class PatchTests : IClassFixture<AssetServer>
         Assert.Contains("in memory: Android x1\n", host.Show());
         host.Run("key F3", "wait 1", "key F3", "wait 1");
         Assert.Contains("cubes: 2", host.Show());
+        Assert.Null(ResourcesEx.Load<GameObject>("Tables/ShopTable")); // the cache keeps each type apart
+        Assert.NotNull(ResourcesEx.Load<TextAsset>("Tables/ShopTable"));
         Assert.Contains("Complted Prepare Downloads", Log(() => host.Run("key F4", "wait 1")));
         Assert.Contains(downloaded, host.Show());
     }

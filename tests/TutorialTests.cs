@@ -31,7 +31,7 @@ public class TutorialTests
             host.Run("click \"Button (OK)\"", "wait 1", "show"));
         Assert.Equal("scene: TestScene02 (loaded: boot, TestScene02, TestScene03; active: boot)\nmessage box: 메뉴닫기 [Button (OK)]",
             host.Run("click \"Button (OK)\"", "wait 1", "show"));
-        Assert.Equal("scene: TestScene02 (loaded: boot, TestScene02, TestScene03; active: TestScene03)", host.Run("click \"Button (OK)\"", "wait 1", "show"));
+        Assert.Equal("scene: TestScene02 (loaded: boot, TestScene02; active: boot)", host.Run("click \"Button (OK)\"", "wait 1", "show"));
         Assert.Equal("scene: TestScene01 (loaded: boot, TestScene01; active: boot)\nmessage box: 다음스테이지로 이동 [Button (OK)]",
             host.Run("key Escape", "wait 1", "show"));
     }

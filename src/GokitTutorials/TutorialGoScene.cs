@@ -7,7 +7,7 @@ namespace GokitTutorials
     {
         /// <summary>
         /// Each scene's OK button starts the next step: TestScene01 goes to TestScene02, and
-        /// TestScene02 adds TestScene03 on top without unloading it.
+        /// TestScene02 adds TestScene03 on top without unloading it, and TestScene03 cuts itself again.
         /// </summary>
         public override void OnAddLevelWasLoaded(string sceneName) {
             if (sceneName == SceneList.TestScene01.Value) {
@@ -22,8 +22,8 @@ namespace GokitTutorials
             }
             else if (sceneName == SceneList.TestScene03.Value) {
                 GoMessageBox.Show(GoMessageBox.ButtonType.OK, "메뉴닫기", (_) => {
-                    // Makes the menu scene the active scene.
-                    SetActiveScene(SceneList.TestScene03);
+                    // Closes the menu scene that was added on top.
+                    CutScene(SceneList.TestScene03);
                 });
             }
         }
