@@ -111,9 +111,9 @@ public static class GameScenes
         hud.labelBet = Label("TotalBet", hud.transform);
         hud.labelTotalCount = Label("TotalSpins", hud.transform);
         hud.goButton_WatchADS = Button("Button_WatchADS", hud.transform, hud.OnButtonFreecoin).gameObject;
-        BetButton("Button_PrevBet", hud, UI_Button_State.ButonType.bet_prev, hud.OnButtonPrevBet);
-        BetButton("Button_NextBet", hud, UI_Button_State.ButonType.bet_next, hud.OnButtonNextBet);
-        BetButton("Button_MaxBet", hud, UI_Button_State.ButonType.bet_max, hud.OnButtonMaxBet);
+        BetButton("Button_PrevBet", hud, UI_Button_State.ButtonType.bet_prev, hud.OnButtonPrevBet);
+        BetButton("Button_NextBet", hud, UI_Button_State.ButtonType.bet_next, hud.OnButtonNextBet);
+        BetButton("Button_MaxBet", hud, UI_Button_State.ButtonType.bet_max, hud.OnButtonMaxBet);
         Button("Button_PayTable", hud.transform, hud.OnButtonPayTable);
         Button("Button_Home", hud.transform, hud.OnButtonHome);
         Button("Button_Option", hud.transform, hud.OnButtonOption);
@@ -165,7 +165,7 @@ public static class GameScenes
         return StandInEngine.CreatePrefab(name, go => go.AddComponent<SpriteRenderer>());
     }
 
-    static void BetButton(string name, UI_HUD hud, UI_Button_State.ButonType type, Action handler)
+    static void BetButton(string name, UI_HUD hud, UI_Button_State.ButtonType type, Action handler)
     {
         var go = Go(name, hud.transform);
         EventDelegate.Set(go.AddComponent<UIButton>().onClick, () => handler());
@@ -324,7 +324,7 @@ public static class GameScenes
         var slot = Gokit.Singleton<Slot>.Instance;
         if (slot != null && slot.IsReadyToSlotMachine)
         {
-            sb.AppendLine(string.Format("machine: {0} ({1})  bet: {2:#,##0}  total bet: {3:#,##0}  lines: {4}", SlotManager.s_slect_slotID,
+            sb.AppendLine(string.Format("machine: {0} ({1})  bet: {2:#,##0}  total bet: {3:#,##0}  lines: {4}", SlotManager.s_select_slotID,
                 SlotDefine.Instance.m_gameMode, LevelManager.Instance.Bet, LevelManager.Instance.totalBet, Slot.total_payline_count));
             int rows = UI_SlotFrame.BOX(0).VIEW_LINE_COUNT;
             for (int y = 0; y < rows; y++)

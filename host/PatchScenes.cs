@@ -33,9 +33,9 @@ public static class PatchScenes
         if (bar != null)
             sb.AppendLine(string.Format("progress bar: {0} {1:0.##}{2}", bar.loading_text.text, bar.loading_slider.value,
                 bar.loading_slider.gameObject.activeSelf ? "" : " (hidden)"));
-        var memory = (Dictionary<string, LoadedAssetBundle>)Static(typeof(AssetBundleManager), "m_MemoryCash");
+        var memory = (Dictionary<string, LoadedAssetBundle>)Static(typeof(AssetBundleManager), "m_MemoryCache");
         sb.AppendLine("in memory: " + List(memory.Select(p => p.Key + " x" + p.Value.m_ReferencedCount)));
-        sb.AppendLine("downloaded now: " + List((List<string>)Static(typeof(AssetBundleManager), "m_DownloadCash")));
+        sb.AppendLine("downloaded now: " + List((List<string>)Static(typeof(AssetBundleManager), "m_DownloadCache")));
         var server = (Dictionary<string, AssetBundleVersion>)Static(typeof(AssetBundleSetting), "m_serverVersion");
         var local = AssetBundleVersion.CreateVersionTable(AssetBundlePath.localPath);
         if (local != null)

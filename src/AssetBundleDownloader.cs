@@ -29,15 +29,15 @@ public static class AssetBundleDownloader
     }
 
     /// <summary>
-    /// Stops at the first failed bundle and reports false once. lownloading_at fires before each
+    /// Stops at the first failed bundle and reports false once. downloading_at fires before each
     /// download, so every progress step marks a bundle that has started.
     /// </summary>
-    public static IEnumerator DownloadBundlAll(System.Action<string> lownloading_at, System.Action<bool> succeed)
+    public static IEnumerator DownloadBundleAll(System.Action<string> downloading_at, System.Action<bool> succeed)
     {
         var bundleNames = AssetBundleSetting.GetAllFileNames ();
         foreach ( var assetBundleName in bundleNames)
         {
-            lownloading_at (assetBundleName);
+            downloading_at (assetBundleName);
             bool result = false;
             yield return AssetBundleManager.DownloadToDisk (assetBundleName, r => result = r);
             if(result == false)

@@ -26,7 +26,7 @@ public class LoadedAssetBundle
 			m_AssetBundle.Unload (false);
 	}
 
-	public void BeginLoaidng ()
+	public void BeginLoading ()
 	{
 		state = eState.loading;
 		m_AssetBundle = null;
@@ -51,10 +51,10 @@ public class AssetBundleManager
 	static float WaitRequest_Time = 10.0f;
 
 	//AssetBundleのメモリキャッシュ
-	static Dictionary<string, LoadedAssetBundle>  m_MemoryCash = new Dictionary<string, LoadedAssetBundle>();
+	static Dictionary<string, LoadedAssetBundle>  m_MemoryCache = new Dictionary<string, LoadedAssetBundle>();
 
 	//AssetBundleのディスクキャッシュ
-	static List<string> m_DownloadCash = new List<string>();
+	static List<string> m_DownloadCache = new List<string>();
 
 
 	///-----------------------
@@ -66,7 +66,7 @@ public class AssetBundleManager
 		string assetBundleName = AssetBundlePath.toBundleName (key);
 
 		//チェック済みならリターン
-		if (m_DownloadCash.Contains (assetBundleName))
+		if (m_DownloadCache.Contains (assetBundleName))
 		{
 			// Already written this session, so there is nothing to fetch.
 			if (succeed != null)
@@ -90,14 +90,14 @@ public class AssetBundleManager
 		//ダウンロード
 		yield return WWWDownloader.DownloadFile (path, (string text, byte[] bytes) => {
 
-			// On failure m_DownloadCash is left unchanged, so a retry downloads the file again.
+			// On failure m_DownloadCache is left unchanged, so a retry downloads the file again.
 			if (bytes != null)
 			{
 
 				Debug.LogFormat ("[Bundle] DownloadToDisk - {0}", path);
 
 				//キャッシュ済みに登録
-				m_DownloadCash.Add (assetBundleName);
+				m_DownloadCache.Add (assetBundleName);
 
 				//ディスクに保存
 				WriteToDisk (bytes, assetBundleName);
@@ -163,7 +163,7 @@ public class AssetBundleManager
 		string assetBundleName = AssetBundlePath.toBundleName (key);
 
 		LoadedAssetBundle loadedBundle = null;
-		m_MemoryCash.TryGetValue (assetBundleName, out loadedBundle);
+		m_MemoryCache.TryGetValue (assetBundleName, out loadedBundle);
 		if (loadedBundle != null)
 		{
 
@@ -171,7 +171,7 @@ public class AssetBundleManager
 			if (--loadedBundle.m_ReferencedCount == 0)
 			{
 				loadedBundle.OnUnload ();
-				m_MemoryCash.Remove (assetBundleName);
+				m_MemoryCache.Remove (assetBundleName);
 				Debug.LogWarningFormat ("[Bundle] UnloadToMemory - {0}:Remove", key);
 			}
 			else
@@ -206,7 +206,7 @@ public class AssetBundleManager
 
 		LoadedAssetBundle loadedBundle = null;
 		//ロードしたアセットバンドルがキャッシュにあるか
-		m_MemoryCash.TryGetValue (assetBundleName, out loadedBundle);
+		m_MemoryCache.TryGetValue (assetBundleName, out loadedBundle);
 
 		//メモリにキャッシュ済み
 		if (loadedBundle != null)
@@ -229,11 +229,11 @@ public class AssetBundleManager
 			//ロードしたアセットバンドルの状態
 			loadedBundle = new LoadedAssetBundle ();
 			//キャッシュに登録
-			m_MemoryCash.Add (assetBundleName, loadedBundle);
+			m_MemoryCache.Add (assetBundleName, loadedBundle);
 
 			if (loadedBundle.state == LoadedAssetBundle.eState.ready)
 			{
-				loadedBundle.BeginLoaidng ();
+				loadedBundle.BeginLoading ();
 
 				//アセットバンドルをストリームからメモリにロードする
 				string path = AssetBundlePath.localPath + "/" + assetBundleName;
@@ -250,7 +250,7 @@ public class AssetBundleManager
 					//ロード失敗
 					loadedBundle.state = LoadedAssetBundle.eState.failed;
 					// Removing the failed entry lets a later call start again from scratch.
-					m_MemoryCash.Remove (assetBundleName);
+					m_MemoryCache.Remove (assetBundleName);
 					succeed (false);
 					yield break;
 				}
@@ -330,11 +330,11 @@ public class AssetBundleManager
 		LoadedAssetBundle loadAssetBundle = null;
 
 		//アセットバンドルをキャッシュから取得
-		m_MemoryCash.TryGetValue (assetBundleName, out loadAssetBundle);
+		m_MemoryCache.TryGetValue (assetBundleName, out loadAssetBundle);
 		// Only completed bundles are used. A bundle that is still loading returns null here.
 		if (loadAssetBundle == null || loadAssetBundle.state != LoadedAssetBundle.eState.completed)
 		{
-			Debug.LogErrorFormat ("[ERROR] Not Find m_MemoryCash {0}", assetBundleName);
+			Debug.LogErrorFormat ("[ERROR] Not Find m_MemoryCache {0}", assetBundleName);
 			return null;
 		}
 

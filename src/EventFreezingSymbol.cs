@@ -25,7 +25,7 @@ public class EventFreezingSymbol : MonoBehaviour {
 			}
 		}
 
-		if ( symbol.GetSymoblSkill == SymbolInfo.SKILL.freezing  && !m_freezing_symbols.ContainsKey(index) )
+		if ( symbol.GetSymbolSkill == SymbolInfo.SKILL.freezing  && !m_freezing_symbols.ContainsKey(index) )
 		{
 			// The copy is made at the same parent and local position, so it sits exactly over the
 			// original.

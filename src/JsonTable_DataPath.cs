@@ -11,16 +11,16 @@ public class JsonTable_DataPath<T> where T : new()
     /// Lazily loads once from Resources/Tables/&lt;TypeName&gt;.
     /// </summary>
     static string targetDir = "Tables";
-    static T instacne = default(T);
+    static T instance = default(T);
     public static T Instance
     {
         get
         {
             // When the load fails, Instance stays null and every access tries the load again.
-            if (instacne == null) {
-                instacne = Load();
+            if (instance == null) {
+                instance = Load();
             }
-            return instacne;
+            return instance;
         }
     } // Instance
     

@@ -16,17 +16,17 @@ public class JsonTable_DataPaths<T> where T : new()
     /// Kept out of the JSON so serialising the wrapper does not embed the loaded table.
     /// </summary>
     [JsonIgnore]
-    T instacne = default(T);
+    T instance = default(T);
 
     [JsonIgnore]
     public T Instance
     {
         get
         {
-            if (instacne == null) {
+            if (instance == null) {
                 Debug.LogError("Failed Instance " + typeof(T));
             }
-            return instacne;
+            return instance;
         }
     } // Instance
     
@@ -35,8 +35,8 @@ public class JsonTable_DataPaths<T> where T : new()
     /// </summary>
     public bool Load(TextAsset reader)
     {
-        instacne = JsonTable<T>.LoadDataText(reader.text);
-        if (instacne != null) {
+        instance = JsonTable<T>.LoadDataText(reader.text);
+        if (instance != null) {
             return true;
         }
         return false;
@@ -44,8 +44,8 @@ public class JsonTable_DataPaths<T> where T : new()
 
     public T Load(string text)
     {
-        instacne = JsonTable<T>.LoadDataText(text);
-        return instacne;
+        instance = JsonTable<T>.LoadDataText(text);
+        return instance;
     }
 
     /// <summary>
@@ -61,8 +61,8 @@ public class JsonTable_DataPaths<T> where T : new()
         if(!string.IsNullOrEmpty(_targetDir)) {
             targetDir = _targetDir;
         }
-        instacne = JsonTable<T>.LoadDataPath(targetDir, filename);
-        return instacne;
+        instance = JsonTable<T>.LoadDataPath(targetDir, filename);
+        return instance;
     }
 
     private static T Load()

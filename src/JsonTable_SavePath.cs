@@ -13,7 +13,7 @@ public class JsonTable_SavePath<T> where T : new()
     /// <summary>
     /// Loaded from PlayerPrefs on first access; targetDir is unused for loading.
     /// </summary>
-    static T instacne = default(T);
+    static T instance = default(T);
     static string targetDir
     {
         get
@@ -28,23 +28,23 @@ public class JsonTable_SavePath<T> where T : new()
     {
         get
         {
-            if (instacne == null) {
+            if (instance == null) {
                 // When nothing has been saved, a fresh T is created and handed to CreateMethod.
-                instacne = JsonTable<T>.LoadPlayerPrefab();
-                if (instacne == null) {
+                instance = JsonTable<T>.LoadPlayerPrefab();
+                if (instance == null) {
                     T data = new T();
-                    instacne = data;
+                    instance = data;
                     if (data == null) {
                         Debug.LogError("Failed New Class: JsonTable_SavePath:" + targetDir);
                         return default(T);
                     }
                     else {
 
-                        CreateMethod(typeof(T), instacne);
+                        CreateMethod(typeof(T), instance);
                     }
                 }
             }
-            return instacne;
+            return instance;
         }
     } // Instance
     
@@ -54,7 +54,7 @@ public class JsonTable_SavePath<T> where T : new()
     protected static void Save(T data = default(T), string path = null)
     {
         if(data == null) {
-            data = instacne;
+            data = instance;
         }
 
         if (string.IsNullOrEmpty(path)) {

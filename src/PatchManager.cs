@@ -48,10 +48,10 @@ public class PatchManager : MonoBehaviour
             {
                 if (result == false)
                 {
-                    GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult resut) =>
+                    GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult clickresult) =>
                     {
                         //リトライ
-                        if (resut == GoKit.GoMessageBoxNGUI.ClickResult.OK)
+                        if (clickresult == GoKit.GoMessageBoxNGUI.ClickResult.OK)
                         {
                             BeginPrepareDownloads(assetBundleNames);
                         }
@@ -79,10 +79,10 @@ public class PatchManager : MonoBehaviour
 
 			if (result == false)
 			{
-                GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult resut) =>
+                GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult clickresult) =>
                 {
                     //リトライ
-                    if (resut == GoKit.GoMessageBoxNGUI.ClickResult.OK)
+                    if (clickresult == GoKit.GoMessageBoxNGUI.ClickResult.OK)
                     {
                         DoPatch(url);
                     }
@@ -119,15 +119,15 @@ public class PatchManager : MonoBehaviour
         // total.
         var Progress = GoKit.GoProgressBarNGUI.Instance.Show( (uint)AssetBundleDownloader.DownloadCount);
         bool result = false;
-        yield return AssetBundleDownloader.DownloadBundlAll( Progress.DoPregressStep ,r => result = r);
+        yield return AssetBundleDownloader.DownloadBundleAll( Progress.DoProgressStep ,r => result = r);
         if(result == true){
             yield return Progress.Hide();
             OnEndPatch(true); 
         }else{
-            GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult resut) =>
+            GoKit.GoMessageBoxNGUI.Instance.Open (GoKit.GoMessageBoxNGUI.ButtonType.OKCancel, "Retry Again?", (GoKit.GoMessageBoxNGUI.ClickResult clickresult) =>
                 {
                     //リトライ
-                    if (resut == GoKit.GoMessageBoxNGUI.ClickResult.OK)
+                    if (clickresult == GoKit.GoMessageBoxNGUI.ClickResult.OK)
                     {
                         StartCoroutine( DoDownloadAll() );
                     }

@@ -124,7 +124,7 @@ public class Popup_Option : MonoBehaviour
         GoMessageBoxNGUI.Instance.Open(GoMessageBoxNGUI.ButtonType.OKCancel, "Second PayOutTable", (clickresult) => {
             if (clickresult == GoMessageBoxNGUI.ClickResult.OK)
             {
-                Slot.Instance.Debug_Select_SecontTable();
+                Slot.Instance.Debug_Select_SecondTable();
             }
         });
     }

@@ -170,7 +170,7 @@ public class SaveSlotTable : JsonTable_SavePath<SaveSlotTable>
         return false;
     }
 
-    public string RemainTime_DailyBounsGame()
+    public string RemainTime_DailyBonusGame()
     {
         DateTime destTime = m_dailyBonusTime;
         DateTime nowTime = DateTime.Now;

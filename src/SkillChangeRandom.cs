@@ -79,7 +79,7 @@ public class SkillChangeRandom : MonoBehaviour {
 
 		foreach(Symbol symbol in resultSymbols)
 		{
-			if ( SymbolInfo.SKILL.change_random == symbol.GetSymoblSkill )
+			if ( SymbolInfo.SKILL.change_random == symbol.GetSymbolSkill )
 			{
 				m_masters.Add(symbol);
 			}

@@ -11,7 +11,7 @@ public class SkillChangeVertical : MonoBehaviour {
 	{
 		List<Symbol> targets = new List<Symbol>();
 
-		SymbolInfo.SKILL skill = master.GetSymoblSkill;
+		SymbolInfo.SKILL skill = master.GetSymbolSkill;
 		int x = master.LINE_X;
 		// change_vertical_big takes every symbol in the column; other skills take the master and
 		// basic non-wild symbols.

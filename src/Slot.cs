@@ -96,7 +96,7 @@ public class Slot : Singleton<Slot>
     /// </summary>
     public static List<Symbol> ResultSymbolSkillList(SymbolInfo.SKILL skill)
     {
-        List<Symbol> result = ResultSymbolListAll().FindAll(s => s.GetSymoblSkill == skill);
+        List<Symbol> result = ResultSymbolListAll().FindAll(s => s.GetSymbolSkill == skill);
         if (result.Count == 0)
             return null;
         return result;
@@ -218,7 +218,7 @@ public class Slot : Singleton<Slot>
     {
         SetPayOutTable(m_payout_table_easy);
     }
-    public void Debug_Select_SecontTable()
+    public void Debug_Select_SecondTable()
     {
         PayOutTables table = new PayOutTables();
         if (resources.PayOutTable_Second == null || table.Load(resources.PayOutTable_Second) == false)
@@ -266,7 +266,7 @@ public class Slot : Singleton<Slot>
             m_payout_table_easy = table;
 
     }
-    IEnumerator DownloadPayOutTable(string fileName, Action<PayOutTables, String> CompleteDownlad)
+    IEnumerator DownloadPayOutTable(string fileName, Action<PayOutTables, String> CompleteDownload)
     {
         string url = "http://paytables.example/tables/" + fileName + ".txt";
         WWW www = new WWW(url);
@@ -304,7 +304,7 @@ public class Slot : Singleton<Slot>
         }
         Debug.LogWarning("Download Completed:" + url);
         www.Dispose();
-        CompleteDownlad(table, fileName);
+        CompleteDownload(table, fileName);
     }
 
 
@@ -328,7 +328,7 @@ public class Slot : Singleton<Slot>
         {
             Debug.LogErrorFormat("Faild Load SlotResource {0}", id);
             SingletonLauncher<GoMessageBoxNGUI>.Instance.Open(GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:887]",
-            (GoMessageBoxNGUI.ClickResult resut) =>
+            (GoMessageBoxNGUI.ClickResult clickresult) =>
             {
                 if (Singleton<GoScene>.Instance != null)
                     Singleton<GoScene>.Instance.gotoScene(SceneList.menu);
@@ -348,7 +348,7 @@ public class Slot : Singleton<Slot>
             Debug.LogError("Faild LoadTable");
 
             SingletonLauncher<GoMessageBoxNGUI>.Instance.Open(GoMessageBoxNGUI.ButtonType.OK, "Oops! [Error:888]",
-            (GoMessageBoxNGUI.ClickResult resut) =>
+            (GoMessageBoxNGUI.ClickResult clickresult) =>
             {
                 if (Singleton<GoScene>.Instance != null)
                     Singleton<GoScene>.Instance.gotoScene(SceneList.menu);

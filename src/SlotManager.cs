@@ -25,7 +25,7 @@ public class SlotManager : Singleton<SlotManager>
 	/// <summary>
 	/// Static so a choice made before this scene loads survives into Start.
 	/// </summary>
-	public static SelectSlotID s_slect_slotID = SelectSlotID.None;
+	public static SelectSlotID s_select_slotID = SelectSlotID.None;
 	
 	public GameObject root;
 	
@@ -67,7 +67,7 @@ public class SlotManager : Singleton<SlotManager>
 
     public static void SelectSlot(SelectSlotID id)
 	{
-		s_slect_slotID = id;
+		s_select_slotID = id;
     }
 	
 	/// <summary>
@@ -76,15 +76,15 @@ public class SlotManager : Singleton<SlotManager>
 	/// </summary>
 	IEnumerator Start()
 	{
-		if(SelectSlotID.None == s_slect_slotID)
+		if(SelectSlotID.None == s_select_slotID)
 		{
-		    s_slect_slotID = m_debug_slect_slotID;
+		    s_select_slotID = m_debug_slect_slotID;
 		}
 				
 		root.SetActive(true);
 
 
-		yield return m_curSlot.Init(s_slect_slotID.ToString());		
+		yield return m_curSlot.Init(s_select_slotID.ToString());		
 	}
 	
 	void Update ()

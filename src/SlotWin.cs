@@ -7,7 +7,7 @@ using UnityEngine;
 public class SlotWin : MonoBehaviour
 {
 	public GameObject goBlack;
-	CalculatePayOut m_claculate = new CalculatePayOut();
+	CalculatePayOut m_calculate = new CalculatePayOut();
 
 	SlotLines slotLines;
 	GameObject m_prefabWinBox;
@@ -45,7 +45,7 @@ public class SlotWin : MonoBehaviour
 	public IEnumerator BeginWin(bool bAutoSpin, bool bFreeSpinMode, Action<bool> callback)
 	{
         bool b5ofAKind = false;
-		ulong win = m_claculate.GetTotalWin(ref b5ofAKind);
+		ulong win = m_calculate.GetTotalWin(ref b5ofAKind);
 
 		if(win > 0)
 		{
@@ -81,7 +81,7 @@ public class SlotWin : MonoBehaviour
 	public IEnumerator EndWin(bool bFreeSpinMode, Action<bool> isPowerWin)
     {
 		bool b5ofAKind = false;		 
-		ulong cur_win = m_claculate.GetTotalWin(ref b5ofAKind);
+		ulong cur_win = m_calculate.GetTotalWin(ref b5ofAKind);
 
 		// Expanding-wild mode never gets the five-of-a-kind effect.
 		if(SlotDefine.Instance.m_gameMode == SlotDefine.GameMode.ExpendWild)
@@ -260,12 +260,12 @@ public class SlotWin : MonoBehaviour
 	
 	void DisplayAllLines()
 	{
-		if( null == m_claculate.line_symbols || m_claculate.line_symbols.Count <= 0)
+		if( null == m_calculate.line_symbols || m_calculate.line_symbols.Count <= 0)
 		{
 			return;
 		}
 
-		List<int> keyList = new List<int>(m_claculate.line_symbols.Keys);
+		List<int> keyList = new List<int>(m_calculate.line_symbols.Keys);
 		foreach (int key in keyList)
 		{
 			slotLines.ShowLine(key);
@@ -277,12 +277,12 @@ public class SlotWin : MonoBehaviour
 	/// </summary>
 	IEnumerator DisplayAllLinesStep()
 	{
-		if(null == m_claculate.line_symbols || m_claculate.line_symbols.Count <= 0)
+		if(null == m_calculate.line_symbols || m_calculate.line_symbols.Count <= 0)
 		{
 			yield break;
 		}
 		
-		List<int> keyList = new List<int>(m_claculate.line_symbols.Keys);
+		List<int> keyList = new List<int>(m_calculate.line_symbols.Keys);
 		foreach (int key in keyList)
 		{
 			slotLines.ShowLine(key);
@@ -318,11 +318,11 @@ public class SlotWin : MonoBehaviour
 	/// </summary>
 	public List<PayLineIndex> WinSymbolListAll()
 	{
-		if(null == m_claculate.win_symbols || m_claculate.win_symbols.Count <= 0)
+		if(null == m_calculate.win_symbols || m_calculate.win_symbols.Count <= 0)
 		{
 			return null;
 		}
-		return m_claculate.win_symbols;
+		return m_calculate.win_symbols;
 	}
 
 	/// <summary>
@@ -340,7 +340,7 @@ public class SlotWin : MonoBehaviour
 	/// </summary>
 	IEnumerator DisplayWins(float duration)
 	{
-		if(null == m_claculate.line_symbols || m_claculate.line_symbols.Count <= 0)
+		if(null == m_calculate.line_symbols || m_calculate.line_symbols.Count <= 0)
 		{
 			yield break;
 		}
@@ -353,19 +353,19 @@ public class SlotWin : MonoBehaviour
         while(true)
 		{
 			// Keys are copied each round so the loop does not enumerate the live dictionary.
-			List<int> keyList = new List<int>(m_claculate.line_symbols.Keys);
+			List<int> keyList = new List<int>(m_calculate.line_symbols.Keys);
 
 			foreach (int key in keyList)
 			{
 				// create win event box
 				DestroyFXWins();
-				List<PayLineIndex> indexs = m_claculate.line_symbols[key];
+				List<PayLineIndex> indexs = m_calculate.line_symbols[key];
 				Color color =slotLines.ShowLine(key);
 
-				if(null != UI_LabelInfo.Instance && m_claculate.line_payouts.ContainsKey(key))
+				if(null != UI_LabelInfo.Instance && m_calculate.line_payouts.ContainsKey(key))
 				{
 					// Line numbers are shown starting at 1 while keys start at 0.
-					string winInfo = string.Format("Line {0} - Pay {1}", key+1, m_claculate.line_payouts[key].ToString("#,##"));
+					string winInfo = string.Format("Line {0} - Pay {1}", key+1, m_calculate.line_payouts[key].ToString("#,##"));
 					UI_LabelInfo.Instance.SetLabelInfo(winInfo);
 				}
 				

@@ -17,20 +17,20 @@ public class SuppliedTables : JsonTable_DataPaths<Dictionary<int, SuppliedTables
     {
         var table = new Dictionary<int, SuppliedTables>();
 
-        var suppiled = new SuppliedTables();
-        suppiled.suppileds.Add(1);
-        suppiled.suppileds.Add(1);
-        suppiled.suppileds.Add(1);
+        var supplied = new SuppliedTables();
+        supplied.suppileds.Add(1);
+        supplied.suppileds.Add(1);
+        supplied.suppileds.Add(1);
 
-        suppiled.suppileds.Add(2);
-        suppiled.suppileds.Add(2);
-        suppiled.suppileds.Add(2);
+        supplied.suppileds.Add(2);
+        supplied.suppileds.Add(2);
+        supplied.suppileds.Add(2);
 
-        suppiled.suppileds.Add(3);
-        suppiled.suppileds.Add(3);
-        suppiled.suppileds.Add(3);
+        supplied.suppileds.Add(3);
+        supplied.suppileds.Add(3);
+        supplied.suppileds.Add(3);
 
-        table.Add(0, suppiled);
+        table.Add(0, supplied);
 
         JsonTable<Dictionary<int, SuppliedTables>>.SaveStreamPath(table, path);
     }

@@ -32,7 +32,7 @@ public class Symbol : MonoBehaviour {
         get { return _info.m_type; }
     }
 
-    public SymbolInfo.SKILL GetSymoblSkill
+    public SymbolInfo.SKILL GetSymbolSkill
     {
         get
         {
@@ -122,7 +122,7 @@ public class Symbol : MonoBehaviour {
     {
         // True once a DoMove call left the position unchanged, which is how DoMove detects that
         // the symbol reached its target.
-        get { return oldPostionY == _position.y; }
+        get { return oldPositionY == _position.y; }
     }
 
     /// <summary>
@@ -132,10 +132,10 @@ public class Symbol : MonoBehaviour {
     {
         // Also waits for the stop bounce tween, so a symbol counts as stopped only after
         // OnCompleteSpinEvent has run.
-        get { return oldPostionY == _position.y && IsTweenEvent == false; }
+        get { return oldPositionY == _position.y && IsTweenEvent == false; }
     }   
 
-    private float oldPostionY = 0f;
+    private float oldPositionY = 0f;
     public Symbol m_LinkSymbol = null;
     public int m_CountLink { get; set; }
     public bool IsLinkSymbol
@@ -177,7 +177,7 @@ public class Symbol : MonoBehaviour {
         // Taking the current local position as both current and previous makes a freshly placed
         // symbol read as stopped until DoMove moves it.
         _position = _transform.localPosition;
-        oldPostionY = _position.y;
+        oldPositionY = _position.y;
    
         m_accelerator = 0.0f;
         IsTweenEvent = false;        
@@ -323,7 +323,7 @@ public class Symbol : MonoBehaviour {
             return;
 
         // Already resting on the target, so there is nothing to move this frame.
-        if (oldPostionY == targetY && IsPreStopedSymbol == true)
+        if (oldPositionY == targetY && IsPreStopedSymbol == true)
             return;       
 
         // new Stop line
@@ -332,7 +332,7 @@ public class Symbol : MonoBehaviour {
         if (SlotDefine.DebugFastMode == true)
         {
             _position = new Vector3(_position.x, targetY, _position.z);
-            oldPostionY = _position.y;
+            oldPositionY = _position.y;
             _transform.localPosition = _position;
             return;
         }
@@ -368,13 +368,13 @@ public class Symbol : MonoBehaviour {
                 newPos = targetY;
         }
 
-        oldPostionY = _position.y;
+        oldPositionY = _position.y;
         _position = new Vector3(_position.x, newPos, _position.z); 
         _transform.localPosition = _position;
         
         // Runs on the first call after the symbol reached its target, since only then is the
         // position unchanged.
-        if (oldPostionY == _position.y)
+        if (oldPositionY == _position.y)
         {
             DoStop();
             return;

@@ -7,7 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(UIButton))]
 public class UI_Button_State : MonoBehaviour
 {
-    public enum ButonType
+    public enum ButtonType
     {
         none = 0,
         bet_prev,
@@ -17,7 +17,7 @@ public class UI_Button_State : MonoBehaviour
 
     private UIButton m_button;
     private UISprite m_sprite;
-    public ButonType m_type;
+    public ButtonType m_type;
 
     void Start()
     {
@@ -43,7 +43,7 @@ public class UI_Button_State : MonoBehaviour
             return;
         }
 
-        if (m_type == ButonType.bet_prev)
+        if (m_type == ButtonType.bet_prev)
         {
             if (LevelManager.Instance.IsMinBet == true)
             {
@@ -55,7 +55,7 @@ public class UI_Button_State : MonoBehaviour
                 m_sprite.spriteName = "bot_buton_bet_prev";
             }
         }
-        else if(m_type == ButonType.bet_next)
+        else if(m_type == ButtonType.bet_next)
         {
             if (LevelManager.Instance.IsMaxBet == true)
             {
@@ -68,7 +68,7 @@ public class UI_Button_State : MonoBehaviour
                 m_sprite.spriteName = "bot_buton_bet_next";
             }
         }
-        else if (m_type == ButonType.bet_max)
+        else if (m_type == ButtonType.bet_max)
         {
             // Max bet has no lock sprite, only disabling.
             if (LevelManager.Instance.IsMaxBet == true)

@@ -133,7 +133,7 @@ public class UI_Menu : MonoBehaviour
             if (null == Singleton<UI_WheelGame>.Instance)
             {
                 m_remainTime.gameObject.SetActive(true);
-                m_remainTime.text = JsonTable_SavePath<SaveSlotTable>.Instance.RemainTime_DailyBounsGame();
+                m_remainTime.text = JsonTable_SavePath<SaveSlotTable>.Instance.RemainTime_DailyBonusGame();
             }
             else
             {

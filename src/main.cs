@@ -89,7 +89,7 @@ public class main : Gokit.GoScene
 
         if ( sceneName == SceneList.play.Value && null != EasyADS.Instance )
         {
-            EasyADS.AnalyticsScreen(SlotManager.s_slect_slotID.ToString());
+            EasyADS.AnalyticsScreen(SlotManager.s_select_slotID.ToString());
         }
     }
 

@@ -75,7 +75,7 @@ public class GameTests
         Assert.Contains("message box: Lock World", h.Command("show"));
         h.Run("click OK", "click Stage_Slot001", "wait 2");
         Assert.Equal(SceneList.play, Singleton<GoScene>.Instance.CurScene);
-        Assert.Equal(SlotManager.SelectSlotID.Slot001, SlotManager.s_slect_slotID);
+        Assert.Equal(SlotManager.SelectSlotID.Slot001, SlotManager.s_select_slotID);
     }
 
     [Fact]
@@ -651,10 +651,10 @@ public class GameTests
         var save = new SaveSlotTable();
         Assert.True(save.DailyBonusGame());
         Assert.False(save.DailyBonusGame());
-        Assert.StartsWith("1h:59m", save.RemainTime_DailyBounsGame());
+        Assert.StartsWith("1h:59m", save.RemainTime_DailyBonusGame());
         save.m_dailyBonusTime = DateTime.Now.AddSeconds(-1);
         Assert.True(save.DailyBonusGame());
-        Assert.Equal("0h:0m:0s", save.RemainTime_DailyBounsGame());
+        Assert.Equal("0h:0m:0s", save.RemainTime_DailyBonusGame());
     }
 
     [Fact]

@@ -51,15 +51,15 @@ public class GokitTests
     {
         var host = Tutorial();
         var bar = GoProgressBarNGUI.Instance.Show(4);
-        bar.DoPregressStep("a");
-        bar.DoPregressStep("b");
+        bar.DoProgressStep("a");
+        bar.DoProgressStep("b");
         Assert.Equal(("b", 0.5f), (bar.loading_text.text, bar.loading_slider.value));
         bar.DoProgress("c", 0.8f);
         Assert.Equal(("c", 0.8f), (bar.loading_text.text, bar.loading_slider.value));
         bar.StartCoroutine(bar.Hide());
         host.Wait(0.1f);
         Assert.False(bar.loading_slider.gameObject.activeSelf);
-        bar.Show(0).DoPregressStep("z");
+        bar.Show(0).DoProgressStep("z");
         Assert.True(bar.loading_slider.gameObject.activeSelf);
         Assert.Equal(1f, bar.loading_slider.value);
 

@@ -186,11 +186,11 @@ namespace Gokit
         /// <summary>
         ///暫時關掉NGUI事件，避免背後的panel 有任何輸入動作 
         /// </summary>
-        public static void ActiveEvent_NGUI(bool acitive)
+        public static void ActiveEvent_NGUI(bool active)
         {
             foreach (UICamera uiCamera in UnityEngine.Object.FindObjectsOfType(typeof(UICamera)))
             {
-                uiCamera.enabled = acitive;
+                uiCamera.enabled = active;
             }
         }
         /// <summary>

@@ -34,7 +34,7 @@ namespace Gokit
                 UnityEngine.Debug.LogError("not find component Text");
                 UnityEngine.Debug.Break();
             }
-            DisableLoaidngProgress();
+            DisableLoadingProgress();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Gokit
             }
         }
 
-        public void DisableLoaidngProgress()
+        public void DisableLoadingProgress()
         {
             if (goLoadingProgress.activeInHierarchy == true)
             {

@@ -51,7 +51,7 @@ namespace GoKit
 				loading_slider.value = progress; 
 		}
 
-		public void DoPregressStep(string label)
+		public void DoProgressStep(string label)
 		{	
 			// A zero total is treated as 1 to avoid dividing by zero. With a total of 4, the steps
 			// show 0.25, 0.5, 0.75 and 1.
