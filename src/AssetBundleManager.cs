@@ -143,7 +143,7 @@ public class AssetBundleManager
 
 		// Dependencies are released too. This mirrors LoadBundle, which takes one reference on
 		// each of them.
-		UnloadToMemory (assetBundleName);
+		UnloadFromMemory (assetBundleName);
 
 		//参照しているバンドルもアンロードする
 		if (AssetBundleSetting.m_AssetBundleManifest != null)
@@ -152,13 +152,13 @@ public class AssetBundleManager
 
 			foreach (var sub in subbundles)
 			{
-				UnloadToMemory (sub);
+				UnloadFromMemory (sub);
 			}
 		}
 	}
 
 	//メモリロード解除
-	static void UnloadToMemory (string key)
+	static void UnloadFromMemory (string key)
 	{
 		string assetBundleName = AssetBundlePath.toBundleName (key);
 
@@ -172,11 +172,11 @@ public class AssetBundleManager
 			{
 				loadedBundle.OnUnload ();
 				m_MemoryCache.Remove (assetBundleName);
-				Debug.LogWarningFormat ("[Bundle] UnloadToMemory - {0}:Remove", key);
+				Debug.LogWarningFormat ("[Bundle] UnloadFromMemory - {0}:Remove", key);
 			}
 			else
 			{
-				Debug.LogFormat ("[Bundle] UnloadToMemory - {0}:ref + {1}", key, loadedBundle.m_ReferencedCount);
+				Debug.LogFormat ("[Bundle] UnloadFromMemory - {0}:ref + {1}", key, loadedBundle.m_ReferencedCount);
 			}
 		}
 	}
@@ -289,9 +289,9 @@ public class AssetBundleManager
 			// bundle that needs it.
 			string[] subbundles = AssetBundleSetting.m_AssetBundleManifest.GetAllDependencies (AssetBundlePath.toBundleName (assetBundleName));
 
-			foreach (var assetName in subbundles)
+			foreach (var dependencyName in subbundles)
 			{
-				yield return DownloadToMemory (assetName, r => result = r);
+				yield return DownloadToMemory (dependencyName, r => result = r);
 
 				if (result == false)
 				{
@@ -327,18 +327,18 @@ public class AssetBundleManager
 		// "BundleCube".
 		string assetName = AssetBundlePath.toAssetName (key);
 
-		LoadedAssetBundle loadAssetBundle = null;
+		LoadedAssetBundle loadedBundle = null;
 
 		//アセットバンドルをキャッシュから取得
-		m_MemoryCache.TryGetValue (assetBundleName, out loadAssetBundle);
+		m_MemoryCache.TryGetValue (assetBundleName, out loadedBundle);
 		// Only completed bundles are used. A bundle that is still loading returns null here.
-		if (loadAssetBundle == null || loadAssetBundle.state != LoadedAssetBundle.eState.completed)
+		if (loadedBundle == null || loadedBundle.state != LoadedAssetBundle.eState.completed)
 		{
 			Debug.LogErrorFormat ("[ERROR] Not Find m_MemoryCache {0}", assetBundleName);
 			return null;
 		}
 
-		AssetBundle bundle = loadAssetBundle.m_AssetBundle;
+		AssetBundle bundle = loadedBundle.m_AssetBundle;
 
 		//リソース生成
 		T instance = bundle.LoadAsset<T> (assetName);

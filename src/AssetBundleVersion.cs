@@ -51,8 +51,8 @@ public class AssetBundleVersion : JsonTable_SavePath<Dictionary<string, AssetBun
                 continue;
 
             var crc32 = new Crc32 ();
-            var crcText = crc32.GetCRC32 (filePath);
-            table.Add (System.IO.Path.GetFileName(filePath), new AssetBundleVersion (crcText));
+            var crc = crc32.GetCRC32 (filePath);
+            table.Add (System.IO.Path.GetFileName(filePath), new AssetBundleVersion (crc));
         }
 
         return table;

@@ -60,20 +60,17 @@ public class CalculatePayOut {
 
 	// 두 심볼의 anygroup 이름을 비교
 	private bool IsAnygroupSymbol( Symbol s1, Symbol s2) {
-		bool ascending = true;
-
 		// anygroup
 		if (!string.IsNullOrEmpty(s1.GetAnyGroup) && !string.IsNullOrEmpty(s2.GetAnyGroup)) { // has anygroup name
 			// Symbols match by group only when both have a non-empty group name.
-			return ascending == s1.GetAnyGroup.Equals(s2.GetAnyGroup);
+			return s1.GetAnyGroup.Equals(s2.GetAnyGroup);
 		}
 
 		return false; // 문자열이 없다. 비교 불가
 	}
 
 	private bool IsMatchSymbol( Symbol s1, Symbol s2 ) {
-		bool ascending = true;
-		return ascending == s1.GetName.Equals(s2.GetName);
+		return s1.GetName.Equals(s2.GetName);
 	}
 
 	// 심볼을 찾아라 ( 재귀 호출 )

@@ -75,7 +75,7 @@ public class EventFreeSpinMode : MonoBehaviour
         }
     }
 
-    public IEnumerator BeginEvent(bool bRetry, int nScatter, System.Action<bool> bAutoSpin)
+    public IEnumerator BeginEvent(bool bRetry, int nScatter, System.Action<bool> setAutoSpin)
     {        
         // Kept so IsStartFreeSpinMode can tell the first free spin from the rest.
         m_OldCountFreeSpin = m_CountFreeSpin;
@@ -98,7 +98,7 @@ public class EventFreeSpinMode : MonoBehaviour
                         //자동 스핀을 끊어준다.
                         if (SlotDefine.DebugNoneStop == false)
                         {
-                            bAutoSpin(false);
+                            setAutoSpin(false);
                         }
 
                         ulong nTotalWin = Gokit.Singleton<UI_DoubleUpMode>.Instance.TotalWin;
@@ -145,7 +145,7 @@ public class EventFreeSpinMode : MonoBehaviour
             Debug.LogWarning("프리스핀 모드 5");
         }
                 
-		bAutoSpin(true);
+		setAutoSpin(true);
 
         Singleton<UI_Button_Spin>.Instance.SetFreeSpinCount(m_CountFreeSpin.ToString());
         if (SlotDefine.DebugFastMode == false)

@@ -15,7 +15,7 @@ public class JsonTable<T> where T : new()
     /// and the value type for Dictionary&lt;K,V&gt;; for example, List&lt;Item&gt; maps to "Item".
     /// Two tables that share an element type therefore share storage.
     /// </summary>
-    static string FileNameToClass
+    static string ClassToFileName
     {
         get
         {
@@ -53,7 +53,7 @@ public class JsonTable<T> where T : new()
     /// </summary>
     public static void SavePlayerPrefab(T data)
     {
-        string fileName = FileNameToClass;
+        string fileName = ClassToFileName;
         if (data == null) {
             Debug.LogError("Failed data:" + fileName);
             return;
@@ -74,7 +74,7 @@ public class JsonTable<T> where T : new()
     public static void SaveStreamPath(T data, string path)
     {
         if (data == null) {
-            Debug.LogError("Failed data:" + FileNameToClass);
+            Debug.LogError("Failed data:" + ClassToFileName);
             return;
         }
 
@@ -87,7 +87,7 @@ public class JsonTable<T> where T : new()
         FileStream fs = null;
         try {
             // For example, with T = List<Item> the file is "<path>/Item.txt".
-            path = Path.Combine(path, FileNameToClass + SUFFIX);
+            path = Path.Combine(path, ClassToFileName + SUFFIX);
             fs = new FileStream(path, FileMode.Create, FileAccess.Write);
         }
         catch (IOException e)
@@ -124,7 +124,7 @@ public class JsonTable<T> where T : new()
     /// </summary>
     public static T LoadPlayerPrefab()
     {
-        string fileName = FileNameToClass;
+        string fileName = ClassToFileName;
         string jsonStr = string.Empty;
         if (!PlayerPrefs.HasKey(fileName)) {
             return default(T);
@@ -144,7 +144,7 @@ public class JsonTable<T> where T : new()
 
     public static T LoadStreamPath(string path)
     {
-        path = Path.Combine(path, FileNameToClass + SUFFIX);
+        path = Path.Combine(path, ClassToFileName + SUFFIX);
         if (!File.Exists(path)) {
             return default(T);
         }
@@ -225,7 +225,7 @@ public class JsonTable<T> where T : new()
             path = Path.Combine(path, filename);
         }
         else {
-            path = Path.Combine(path, FileNameToClass);
+            path = Path.Combine(path, ClassToFileName);
         }
 
         var textAsset = Resources.Load<TextAsset>(path);

@@ -33,9 +33,9 @@ public class JsonTable_DataPaths<T> where T : new()
     /// <summary>
     /// Returns false when the text is empty or cannot be parsed.
     /// </summary>
-    public bool Load(TextAsset reader)
+    public bool Load(TextAsset textAsset)
     {
-        instance = JsonTable<T>.LoadDataText(reader.text);
+        instance = JsonTable<T>.LoadDataText(textAsset.text);
         if (instance != null) {
             return true;
         }

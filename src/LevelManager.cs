@@ -29,10 +29,9 @@ public class LevelManager : Singleton<LevelManager> {
 	}
 
 	/// <summary>
-	/// `to` is an amount added to `from`, not a target. The count-up runs from `from` to `from +
-	/// to` and reports each value to SetProgressExp.
+	/// The count-up runs from `from` to `from + amount` and reports each value to SetProgressExp.
 	/// </summary>
-	void UpdateExp(ulong from, ulong to) {
+	void UpdateExp(ulong from, ulong amount) {
 		if (Singleton<UI_HUD>.Instance == null)
 			return;
 		
@@ -45,7 +44,7 @@ public class LevelManager : Singleton<LevelManager> {
 			utilTimer.StopCountUp ();
 		}
 
-		object[] param = new object[]{ from, from + to, .6f, 0.2f, callback };
+		object[] param = new object[]{ from, from + amount, .6f, 0.2f, callback };
 
 		utilTimer.StartCountUp (param);
 	}

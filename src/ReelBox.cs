@@ -52,7 +52,7 @@ public class ReelBox : MonoBehaviour {
 	/// True when the cache is missing, empty or the wrong size. In that case CalculatorSpacingY
 	/// returns 0.
 	/// </summary>
-	bool IsValid {
+	bool IsInvalid {
 		get {
 			if (m_BoxCache == null || m_BoxCache.Count == 0 || m_BoxCache.Count != TOTAL_LINE_COUNT)
 				return true;
@@ -69,7 +69,7 @@ public class ReelBox : MonoBehaviour {
 	public float SpacingY { get; protected set; }
 
 	float CalculatorSpacingY() {
-		if (IsValid || m_BoxCache.Count < 2)
+		if (IsInvalid || m_BoxCache.Count < 2)
 			return 0.0f;
 
 		float valueA = GetBoxToPosition( 0 ).y;

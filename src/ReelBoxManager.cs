@@ -29,7 +29,7 @@ public class ReelBoxManager: MonoBehaviour
 	/// <summary>
 	/// True when there are no boxes.
 	/// </summary>
-	public bool IsValid {
+	public bool IsEmpty {
 		get {
 			if (boxs == null || boxs.Count == 0)
 				return true;

@@ -58,10 +58,9 @@ public class ReelManager : MonoBehaviour
         m_Reels.Add(newReel);
     }
     /// <summary>
-    /// Despite the name, this is true when there are no reels (null or empty), so callers bail out
-    /// on true.
+    /// True when there are no reels (null or empty), so callers bail out on true.
     /// </summary>
-    private bool isValidReel { get { return (m_Reels == null || m_Reels.Count == 0); } }
+    private bool isEmptyReel { get { return (m_Reels == null || m_Reels.Count == 0); } }
     /// <summary>
     /// Drops the front reel, appends one after the last box, then re-indexes every reel so indices
     /// stay 0..Count-1 in list order.
@@ -69,7 +68,7 @@ public class ReelManager : MonoBehaviour
     public void ShiftReel()
     {
         // With no reels there is nothing to remove and m_Reels[0] would throw.
-        if (isValidReel == true)
+        if (isEmptyReel == true)
             return;
         Reel firstReel = m_Reels[0];
         if (firstReel != null && firstReel.gameObject != null)

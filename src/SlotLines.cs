@@ -22,7 +22,7 @@ public class SlotLines : MonoBehaviour
 	public bool UsingRandomColor;
 	
 	public Color[] m_ColorPallets;
-	private int pallet = 0;
+	private int palletIndex = 0;
 
     void Awake()
 	{
@@ -104,12 +104,12 @@ public class SlotLines : MonoBehaviour
             {
 				// Palette colours wrap around, so line 0 and line N share a colour when the
 				// palette holds N entries; an empty palette fails on the indexing below.
-				if(pallet >= m_ColorPallets.Length)
+				if(palletIndex >= m_ColorPallets.Length)
 				{
-					pallet = 0;
+					palletIndex = 0;
 				}
 
-        		co = m_ColorPallets[pallet++];
+        		co = m_ColorPallets[palletIndex++];
      		}
 
 			// Each pass joins reel reel_x to reel reel_x+1, so a 5-reel machine draws 4 segments
@@ -117,15 +117,15 @@ public class SlotLines : MonoBehaviour
 			for (int reel_x = 0; reel_x < Slot.Reel.TotalCountReel - 1; reel_x++)
 			{
 				ReelBox left = UI_SlotFrame.BOX(reel_x);
-				ReelBox itsme = UI_SlotFrame.BOX(reel_x + 1);
+				ReelBox right = UI_SlotFrame.BOX(reel_x + 1);
 
 				// Payline rows are relative to the visible result window, so RESULT_BEGIN_LINE
 				// shifts them into the box's row index.
-				int itsme_y = payLine.y(reel_x + 1) + itsme.RESULT_BEGIN_LINE;
+				int right_y = payLine.y(reel_x + 1) + right.RESULT_BEGIN_LINE;
 				int left_y = payLine.y(reel_x) + left.RESULT_BEGIN_LINE;
 
 				Vector3 vLeft = left.GetDrawLinePosition(left_y);
-				Vector3 vItsme = itsme.GetDrawLinePosition(itsme_y);
+				Vector3 vRight = right.GetDrawLinePosition(right_y);
                 
                 // The first and last segments also get a short stub of SpacingPosX sticking out
                 // past the outer reels.
@@ -135,10 +135,10 @@ public class SlotLines : MonoBehaviour
                 }
                 else if(reel_x == Slot.Reel.TotalCountReel - 2)
                 {
-                	AddLine(go.transform, co, vItsme.x + SpacingPosX, vItsme.y + OffsetLinePosY, vItsme.x, vItsme.y + OffsetLinePosY);
+                	AddLine(go.transform, co, vRight.x + SpacingPosX, vRight.y + OffsetLinePosY, vRight.x, vRight.y + OffsetLinePosY);
                 }
 
-    			AddLine(go.transform, co, vLeft.x, vLeft.y + OffsetLinePosY, vItsme.x, vItsme.y + OffsetLinePosY);                
+    			AddLine(go.transform, co, vLeft.x, vLeft.y + OffsetLinePosY, vRight.x, vRight.y + OffsetLinePosY);                
     		}
 
     		m_Lines.Add(go);

@@ -76,9 +76,9 @@ public class SlotWin : MonoBehaviour
 
 	/// <summary>
 	/// Adds this spin's win to the running total, plays the win effects and reports a win of 8
-	/// times the total bet or more through isPowerWin.
+	/// times the total bet or more through onPowerWin.
 	/// </summary>
-	public IEnumerator EndWin(bool bFreeSpinMode, Action<bool> isPowerWin)
+	public IEnumerator EndWin(bool bFreeSpinMode, Action<bool> onPowerWin)
     {
 		bool b5ofAKind = false;		 
 		ulong cur_win = m_calculate.GetTotalWin(ref b5ofAKind);
@@ -117,7 +117,7 @@ public class SlotWin : MonoBehaviour
 			
 			slotLines.HideAllLines();
 
-            // Free spins get only the normal win effect and never the tiered popups or isPowerWin.
+            // Free spins get only the normal win effect and never the tiered popups or onPowerWin.
             if (bFreeSpinMode)
             {
                 yield break;
@@ -219,10 +219,10 @@ public class SlotWin : MonoBehaviour
 				}
 			}
 			
-			// isPowerWin is called only with true; callers get no call for smaller wins.
+			// onPowerWin is called only with true; callers get no call for smaller wins.
 			if(power >= 8)
 			{
-                isPowerWin(true);
+                onPowerWin(true);
 			}
 		}
 

@@ -16,7 +16,7 @@ public class SymbolList : MonoBehaviour
             // After a symbol flagged only-one, this stays positive for the next VIEW_LINE_COUNT -
             // 1 symbols, and those are generated as basic symbols so the flag is not repeated
             // inside one view.
-            return m_bOnlyOneCount > 0;
+            return m_nOnlyOneCount > 0;
         }
     }
 
@@ -27,7 +27,7 @@ public class SymbolList : MonoBehaviour
     }
 
     private int m_SuppliedCount = 0;
-    private int m_bOnlyOneCount = 0;
+    private int m_nOnlyOneCount = 0;
 
     public int SymbolCount
     {
@@ -224,13 +224,13 @@ public class SymbolList : MonoBehaviour
         symbol.StopLine(x, y);
         if (symbol.IsOnlyOne == true)
         {
-            m_bOnlyOneCount = UI_SlotFrame.BOX(x).VIEW_LINE_COUNT - 1;
+            m_nOnlyOneCount = UI_SlotFrame.BOX(x).VIEW_LINE_COUNT - 1;
         }
         else
         {
-            m_bOnlyOneCount--;
-            if (m_bOnlyOneCount < 0)
-                m_bOnlyOneCount = 0;
+            m_nOnlyOneCount--;
+            if (m_nOnlyOneCount < 0)
+                m_nOnlyOneCount = 0;
         }
 
         // Must run before the Add, because it links to the current last symbol.

@@ -16,10 +16,10 @@ public class UI_Menu_Content : MonoBehaviour
     /// </summary>
     public bool m_bLock = true;
 
-	public void LockWorld (int i) 
+	public void LockWorld (int level) 
     {
         m_bLock = true;
-        m_labelLevel.text = "Level " + i;
+        m_labelLevel.text = "Level " + level;
         m_goLock.SetActive (true);
 	}
 

@@ -10,22 +10,22 @@ using System.Collections;
 public static class WWWText {
 
 	/* read text from file */
-	static string ReadToLocalFile (string fileName) {
+	static string ReadFromLocalFile (string fileName) {
 		// Returns an empty string when the file is missing, so an empty file and a missing one
 		// look the same.
-		string str = Application.persistentDataPath + "/" + fileName;
-		if (!File.Exists(str)) {
+		string filePath = Application.persistentDataPath + "/" + fileName;
+		if (!File.Exists(filePath)) {
 			return string.Empty;
 		}
-		return File.ReadAllText(str, System.Text.Encoding.UTF8);
+		return File.ReadAllText(filePath, System.Text.Encoding.UTF8);
 	}
     private static void WriteToLocalFile(string path, string fileName, string text) {
 		if (!Directory.Exists(path)) {
 			Directory.CreateDirectory(path);
 		}
 
-		string path2 = System.IO.Path.Combine(path, fileName);
-		System.IO.File.WriteAllText(path2, text);
+		string filePath = System.IO.Path.Combine(path, fileName);
+		System.IO.File.WriteAllText(filePath, text);
     }
 
     /// <summary>

@@ -209,14 +209,14 @@ namespace Gokit
         /// </summary>
         private void Start()
         {
-            var goEventSystem = UnityEngine.EventSystems.EventSystem.current;
-            if (!goEventSystem)
+            var eventSystem = UnityEngine.EventSystems.EventSystem.current;
+            if (!eventSystem)
             {
-                var tmp = new GameObject();
-                tmp.name = "EventSystem";
-                tmp.AddComponent<EventSystem>();
-                tmp.AddComponent<StandaloneInputModule>();
-                tmp.AddComponent<TouchInputModule>();
+                var goEventSystem = new GameObject();
+                goEventSystem.name = "EventSystem";
+                goEventSystem.AddComponent<EventSystem>();
+                goEventSystem.AddComponent<StandaloneInputModule>();
+                goEventSystem.AddComponent<TouchInputModule>();
             }
         }
 
