@@ -123,13 +123,12 @@ public static class AssetBundleSetting
     /// </summary>
     public static bool IsBundleFile (string path)
     {
-        bool contains = true;
         if (m_serverVersion == null)
             return false;
 
         string key = AssetBundlePath.toBundleName (path);
 
-        return m_serverVersion.ContainsKey (key) == contains;
+        return m_serverVersion.ContainsKey (key);
     }
 
 

@@ -110,8 +110,7 @@ public class GenericSymbols : MonoBehaviour {
 					prefabPool.preloadAmount = 16+4;
 					preloadPrefabs.Add( t, prefabPool );
 				} else {
-					int amount = preloadPrefabs[t].preloadAmount + 16 + 4;
-					preloadPrefabs[t].preloadAmount = amount;
+					preloadPrefabs[t].preloadAmount += 16 + 4;
 				}
 			}
 			

@@ -25,8 +25,7 @@ public class JsonTable<T> where T : new()
                     _typeClass = _typeClass.GetGenericArguments()[0];
                 }
                 else if (_typeClass.GetGenericTypeDefinition() == typeof(Dictionary<,>)) {
-                    var _typeArg = _typeClass.GetGenericArguments()[1];
-                    _typeClass = _typeArg;
+                    _typeClass = _typeClass.GetGenericArguments()[1];
                 }
                 else {
                     Debug.LogError("Not Support Generic Type");
@@ -59,8 +58,7 @@ public class JsonTable<T> where T : new()
             return;
         }
 
-        string jsonStr = string.Empty;
-        jsonStr = SerializeJsonToString(data);
+        string jsonStr = SerializeJsonToString(data);
         if (string.IsNullOrEmpty(jsonStr)) {
             Debug.LogError("null jsonStr");
             return;
@@ -96,8 +94,7 @@ public class JsonTable<T> where T : new()
             return;
         }
 
-        string jsonStr = string.Empty;
-        jsonStr = JsonFormatter.PrettyPrint(SerializeJsonToString(data));
+        string jsonStr = JsonFormatter.PrettyPrint(SerializeJsonToString(data));
         if (string.IsNullOrEmpty(jsonStr)) {
             Debug.LogError("null jsonStr");
             return;

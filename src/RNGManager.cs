@@ -14,7 +14,7 @@ public class RNGManager : MonoBehaviour
             // Random numbers generators
         case pRNGs.RngNativeDotNet:
             // The int overload of UnityEngine.Random.Range excludes max.
-            num = (uint) UnityEngine.Random.Range((int) min, (int) max);
+            num = (uint) UnityEngine.Random.Range(min, max);
             break;
         case pRNGs.RngMersenneTwister:
             // Function NextUInt32(Min, Max) needs "min <= value < max"

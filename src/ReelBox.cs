@@ -74,9 +74,7 @@ public class ReelBox : MonoBehaviour {
 
 		float valueA = GetBoxToPosition( 0 ).y;
 		float valueB = GetBoxToPosition( 1 ).y;
-		float result = Mathf.Abs (valueA - valueB);
-
-		return result;
+		return Mathf.Abs (valueA - valueB);
 	}
 
 	// ScreenPostion
@@ -226,7 +224,7 @@ public class ReelBox : MonoBehaviour {
 	}
 
 	void AddBox() {
-		GameObject go = (GameObject)Instantiate(m_goPositionBox);
+		GameObject go = Instantiate(m_goPositionBox);
 		go.transform.parent = this.transform;
 		go.transform.localScale = new Vector3( 100, 100, 100 );
 		m_BoxCache.Add( go.GetComponent<Box>() );

@@ -36,7 +36,7 @@ public class ReelManager : MonoBehaviour
 
     public void AddReel(bool bFirst)
     {
-        GameObject go = GameObject.Instantiate(prefabReel) as GameObject;
+        GameObject go = GameObject.Instantiate(prefabReel);
         go.transform.parent = this.transform;
         Reel newReel = go.GetComponent<Reel>();
         int newIdx = m_Reels.Count;

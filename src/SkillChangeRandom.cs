@@ -55,7 +55,7 @@ public class SkillChangeRandom : MonoBehaviour {
 					
 					yield return new WaitForSeconds(duration);
 					
-					Symbol newSymbol = Slot.ChangeSymbol(target, symbolName, true);
+					Slot.ChangeSymbol(target, symbolName, true);
 				}
 			}
 			

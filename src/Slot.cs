@@ -134,17 +134,11 @@ public class Slot : Singleton<Slot>
     }
     public static Symbol FindPaySymbol(PayLineIndex index)
     {
-        Symbol s = Instance.m_reel_manager.GetReel(index.x).FindPaySymbol(index.y);
-        if (s == null)
-            return null;
-        return s;
+        return Instance.m_reel_manager.GetReel(index.x).FindPaySymbol(index.y);
     }
     public static Symbol FindPayLinkSymbol(int x, int y)
     {
-        Symbol s = Instance.m_reel_manager.GetReel(x).FindPayLinkSymbol(y);
-        if (s == null)
-            return null;
-        return s;
+        return Instance.m_reel_manager.GetReel(x).FindPayLinkSymbol(y);
     }
     /// <summary>
     /// The null check only logs, so a missing reel still fails on the return line.
@@ -516,9 +510,6 @@ public class Slot : Singleton<Slot>
     }
     IEnumerator DoEnd(bool bLevelUp)
     {
-        List<Symbol> result_all = Slot.ResultSymbolListAll();
-
-        
         if (bLevelUp)
             yield return LevelManager.Instance.BeginEvent();
 

@@ -405,7 +405,7 @@ public class SlotWin : MonoBehaviour
     {
         if (null != m_prefabWinBox)
         {        	
-        	GameObject go = GameObject.Instantiate(m_prefabWinBox) as GameObject;
+        	GameObject go = GameObject.Instantiate(m_prefabWinBox);
         	
         	SpriteRenderer[] renders = go.GetComponentsInChildren<SpriteRenderer>();
         	

@@ -190,8 +190,7 @@ public class SymbolList : MonoBehaviour
         {     
             Vector3 position = UI_SlotFrame.BOX(x).GetSymbolToPosition(i);
 
-            Symbol symbol = null;
-            symbol = GetCopySymbol(position);
+            Symbol symbol = GetCopySymbol(position);
             if (symbol != null)
             {
                 _AddSymbol(false, symbol, x, i);
@@ -277,8 +276,7 @@ public class SymbolList : MonoBehaviour
     {
         ReelBox box = UI_SlotFrame.BOX(reel_index);
 
-        Symbol symbol = null;
-        symbol = GetCopySymbol(box.SpawnPosition);
+        Symbol symbol = GetCopySymbol(box.SpawnPosition);
         if (symbol != null)
         {
             _AddSymbol(bResultLine, symbol, reel_index);

@@ -68,7 +68,7 @@ public class SymbolState : MonoBehaviour
                 if (i == 0 && m_KeepNormalState == true)
                     continue;
 
-                g.gameObject.SetActive(false);
+                g.SetActive(false);
             }
                 
         }

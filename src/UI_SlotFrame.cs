@@ -51,21 +51,19 @@ public class UI_SlotFrame : Singleton<UI_SlotFrame>
         // reelbox init
         if (prefabReelBox != null)
         {
-            GameObject obj = GameObject.Instantiate(prefabReelBox, transform, false);
-            m_BoxManager = obj.GetComponent<ReelBoxManager>();
+            m_BoxManager = GameObject.Instantiate(prefabReelBox, transform, false).GetComponent<ReelBoxManager>();
         }
 
         // slotframe bg init
         if (prefabSlotBG_Thema != null)
         {
-            GameObject obj = GameObject.Instantiate(prefabSlotBG_Thema, transform, false);
+            GameObject.Instantiate(prefabSlotBG_Thema, transform, false);
         }
 
         // slotframe+reelbox bg init
         if (prefabSlotBG_FreeSpin != null)
         {
-            GameObject obj = GameObject.Instantiate(prefabSlotBG_FreeSpin, transform, false);
-            freespin_mode = obj;
+            freespin_mode = GameObject.Instantiate(prefabSlotBG_FreeSpin, transform, false);
         }
 
         // The free-spin background is created hidden.

@@ -41,12 +41,8 @@ public static class WWWDownloader {
         	num += UnityEngine.Random.Range(1000000, 8000000).ToString();
     	}
 
-    	string randomBigNumberString = num;
-
         // Put url together
-        string url3 = url + "?p=" + randomBigNumberString;
-
-        return url3;
+        return url + "?p=" + num;
     }
 	public static IEnumerator DownloadFile(string url, CompleteDownload callback) { // 파일 다운
         // Waits for any running download so two requests never overlap the shared state.

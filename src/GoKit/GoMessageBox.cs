@@ -175,11 +175,11 @@ namespace Gokit
             goButton.transform.SetParent(buttonToClone.transform.parent,false);
 
             //設定Label
-            var buttonLabel = goButton.GetComponentInChildren<Text>() as Text;
+            var buttonLabel = goButton.GetComponentInChildren<Text>();
             buttonLabel.text = label;
 
             //設定註冊事件
-            var button = goButton.GetComponent<Button>() as Button;
+            var button = goButton.GetComponent<Button>();
             button.onClick.AddListener(target);
         }
 
@@ -256,7 +256,7 @@ namespace Gokit
             // being built.
             ActiveEvent_NGUI(false);
             var objMsgBox = Resources.Load("GoMessageBox") as GameObject;
-            goBox = (UnityEngine.Object.Instantiate(objMsgBox) as GameObject).GetComponent<GoMessageBox>();
+            goBox = UnityEngine.Object.Instantiate(objMsgBox).GetComponent<GoMessageBox>();
             goBox.transform.name = "GoMessageBox";
             
             goBox.SetUpButtons(type, title, callback);

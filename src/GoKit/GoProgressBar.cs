@@ -88,9 +88,9 @@ namespace Gokit
         public static GoProgressBar Show()
         {
             var objProgressBar = Resources.Load("GoProgressBar") as GameObject;
-            var go = UnityEngine.Object.Instantiate(objProgressBar) as GameObject;
+            var go = UnityEngine.Object.Instantiate(objProgressBar);
             go.transform.name = "GoProgressBar";
-            var bar = go.GetComponent<GoProgressBar>() as GoProgressBar;
+            var bar = go.GetComponent<GoProgressBar>();
             // Awake has already hidden the bar while Instantiate ran, so this makes it visible
             // again with a reset value.
             bar.EnableLoadingProgress();

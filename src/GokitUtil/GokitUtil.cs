@@ -52,7 +52,7 @@ namespace GokitUtil {
 				// 다르면 처리 (처리하고 나서 변경된 값 바인딩)
 				CurScreen_width = w;
 				CurScreen_height = h;
-				SCREENRATE = new Vector2((float)w/MAX_SCREENSIZE.x, (float)h/MAX_SCREENSIZE.y);
+				SCREENRATE = new Vector2(w/MAX_SCREENSIZE.x, h/MAX_SCREENSIZE.y);
 			}
 
 			// ScaleAroundPivot changes GUI.matrix, so this must run inside OnGUI before drawing;
