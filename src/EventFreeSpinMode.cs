@@ -57,7 +57,7 @@ public class EventFreeSpinMode : MonoBehaviour
         if (Gokit.Singleton<iAudio>.Instance != null)
             AudioController.Play("freespin_voice");
 
-         FXManagerUI.Instance.CreateFx(1, Vector3.zero, 2);
+         FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_FreeSpin, Vector3.zero, 2);
          yield return new WaitForSeconds(2.0f);
 
          if (Gokit.Singleton<iAudio>.Instance != null)
@@ -104,7 +104,7 @@ public class EventFreeSpinMode : MonoBehaviour
                         ulong nTotalWin = Gokit.Singleton<UI_DoubleUpMode>.Instance.TotalWin;
                         if (nTotalWin > 0)
                         {
-                            FXManagerUI.Instance.CreateFx(0, Vector3.zero, 4);
+                            FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_MegaWin, Vector3.zero, 4);
                             if (null != Gokit.Singleton<iAudio>.Instance)
                             {
                                 AudioController.Play("coin_burst");

@@ -109,7 +109,7 @@ public class SlotWin : MonoBehaviour
 				{
                     AudioController.Play("five_of_kind"); 
 				}
-				FXManagerUI.Instance.CreateFx(2, Vector3.zero, 3);				// five of kind
+				FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_5ofKind, Vector3.zero, 3);				// five of kind
 				yield return new WaitForSeconds(2);
 			}
 			
@@ -132,7 +132,7 @@ public class SlotWin : MonoBehaviour
 			{
 				if(null != FXManagerUI.Instance)
 				{
-					FXManagerUI.Instance.CreateFx(0, Vector3.zero, 4);			// 자동으로 없어짐
+					FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_MegaWin, Vector3.zero, 4);			// 자동으로 없어짐
 				}
 				
 				if(null != iAudio.Instance)
@@ -156,7 +156,7 @@ public class SlotWin : MonoBehaviour
 			{
 				if(null != FXManagerUI.Instance)
 				{
-					FXManagerUI.Instance.CreateFx(0, Vector3.zero, 4);			// 자동으로 없어짐
+					FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_MegaWin, Vector3.zero, 4);			// 자동으로 없어짐
 				}
 				if(null != iAudio.Instance)
 				{
@@ -180,7 +180,7 @@ public class SlotWin : MonoBehaviour
 			{
 				if(null != FXManagerUI.Instance)
 				{
-					FXManagerUI.Instance.CreateFx(0, Vector3.zero, 4);			// 자동으로 없어짐
+					FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_MegaWin, Vector3.zero, 4);			// 자동으로 없어짐
 				}
 				if(null != iAudio.Instance)
 				{
@@ -241,7 +241,7 @@ public class SlotWin : MonoBehaviour
 
 		if(null != UI_HUD.Instance)
 		{
-			FXManagerUI.Instance.CreateFx(6, Vector3.zero, 1);
+			FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_WinText, Vector3.zero, 1);
 			
 			yield return new WaitForSeconds(0.6f);
 			

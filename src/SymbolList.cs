@@ -313,7 +313,7 @@ public class SymbolList : MonoBehaviour
 
         // After a tall head, the next parts link to it, with m_CountLink counting down the rows
         // still to fill; an h3 head gives its next part 1 and the part after that 0.
-        if ((int)LastSymbol.GetHeight > 0 && LastSymbol.IsLinkSymbol == false)
+        if (LastSymbol.GetHeight > SymbolInfo.Height.h1 && LastSymbol.IsLinkSymbol == false)
         {
             cur.m_CountLink = (int)LastSymbol.GetHeight - 1;
             cur.SetLinkSymbol(LastSymbol);

@@ -65,7 +65,7 @@ public class SymbolState : MonoBehaviour
             {
                 // Slot 0 is the normal state object; m_KeepNormalState keeps it visible under win,
                 // stop and skill.
-                if (i == 0 && m_KeepNormalState == true)
+                if (i == (int)eState.normal && m_KeepNormalState == true)
                     continue;
 
                 g.SetActive(false);

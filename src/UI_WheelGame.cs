@@ -49,8 +49,7 @@ public class UI_WheelGame : Gokit.Singleton<UI_WheelGame>
         yield return new WaitForSeconds(1.0f);
         if(null != FXManagerUI.Instance)
         {
-            // 0 is FX_MegaWin in eType.
-            FXManagerUI.Instance.CreateFx(0, Vector3.zero, 4.0f);
+            FXManagerUI.Instance.CreateFx((int)FXManagerUI.eType.FX_MegaWin, Vector3.zero, 4.0f);
             if (Gokit.Singleton<iAudio>.Instance != null)
             {
                 AudioController.Play("coin_burst");
