@@ -1,4 +1,4 @@
-// The game's jobs (JOBS.md 1-26), each run from the host as a player would, then the rules they rest on.
+// What the game does, each run from the host as a player would, then the rules it rests on.
 using System;
 using System.Linq;
 using Gokit;
@@ -45,7 +45,7 @@ public class GameTests
     static ulong LastWin { get { return ((SlotWin)GameHost.Get(Slot.Instance, "slotWin")).m_total_win; } }
 
     [Fact]
-    public void Job01_BootGoesToPlayOnANewSaveThenToTheMenuAndSavesOnSceneLoads()
+    public void BootGoesToPlayOnANewSaveThenToTheMenuAndSavesOnSceneLoads()
     {
         string dir = TestHost.NewDataDir();
         var h = Game(dir);
@@ -62,7 +62,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job02_MenuListsStagesLockedOrOpenAndOpensTheChosenMachine()
+    public void MenuListsStagesLockedOrOpenAndOpensTheChosenMachine()
     {
         var h = Game();
         Spin(h);
@@ -79,7 +79,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job03_DailyWheelCreditsTheRewardAndRestartsTheTimer()
+    public void DailyWheelCreditsTheRewardAndRestartsTheTimer()
     {
         var h = Game();
         Spin(h);
@@ -94,7 +94,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job04_MachineStartsAtMaxBetAndAnUnknownIdGoesBackToTheMenu()
+    public void MachineStartsAtMaxBetAndAnUnknownIdGoesBackToTheMenu()
     {
         var h = Game();
         Assert.Equal(5, Slot.Reel.TotalCountReel);
@@ -112,7 +112,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job05_SpinTakesTheBetStopsTheReelsAndPaysTheLines()
+    public void SpinTakesTheBetStopsTheReelsAndPaysTheLines()
     {
         var h = Game();
         h.Run("call UI_Button_Spin.OnSpin_Press", "call UI_Button_Spin.OnSpin_Release");
@@ -133,7 +133,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job06_HoldingSpinStartsAutoSpinAndAPressSnapsAndStopsIt()
+    public void HoldingSpinStartsAutoSpinAndAPressSnapsAndStopsIt()
     {
         var h = Machine("Slot001", null, true, false);
         h.Command("call UI_Button_Spin.OnSpin_Press");
@@ -154,7 +154,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job07_BetButtonsStayWithinTheLevelsBetsAndLockAtTheEnds()
+    public void BetButtonsStayWithinTheLevelsBetsAndLockAtTheEnds()
     {
         var h = Game();
         var next = Find("Button_NextBet");
@@ -171,7 +171,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job08_LevelUpPaysTheRewardCarriesTheExpAndOffersTheUnlockedGame()
+    public void LevelUpPaysTheRewardCarriesTheExpAndOffersTheUnlockedGame()
     {
         var h = Game();
         Save.CurExp = 95;
@@ -194,7 +194,7 @@ public class GameTests
     [InlineData(3, UI_Popup.PopupState.bigWin, 112500)]
     [InlineData(5, UI_Popup.PopupState.megaWin, 262500)]
     [InlineData(6, UI_Popup.PopupState.ultraWin, 500000)]
-    public void Job09_BigMegaAndUltraWinsOpenTheirPopupAndTheSpinWaits(int layout, UI_Popup.PopupState popup, int win)
+    public void BigMegaAndUltraWinsOpenTheirPopupAndTheSpinWaits(int layout, UI_Popup.PopupState popup, int win)
     {
         var h = Game();
         h.Command("call Slot.DoInput true " + layout);
@@ -213,7 +213,7 @@ public class GameTests
     [InlineData(1, 5)]
     [InlineData(7, 8)]
     [InlineData(8, 10)]
-    public void Job10_ScattersGiveFreeSpinsThatRunWithoutABet(int layout, int spins)
+    public void ScattersGiveFreeSpinsThatRunWithoutABet(int layout, int spins)
     {
         var h = Machine("Slot001", null, true, false);
         ulong before = Save.CurCredits - LevelManager.Instance.totalBet;
@@ -240,7 +240,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job11_ThreeBonusSymbolsAddTheBonusSceneWhenFreeSpinsAreOff()
+    public void ThreeBonusSymbolsAddTheBonusSceneWhenFreeSpinsAreOff()
     {
         var h = TestHost.Start("game", freeSpins: false);
         Spin(h, 4);
@@ -269,7 +269,7 @@ public class GameTests
     [InlineData(SymbolInfo.SKILL.change_bomb, "symbol_wild_small symbol_wild_small symbol_wild_small")]
     [InlineData(SymbolInfo.SKILL.change_vertical_big, "symbol_wild_big symbol_wild_big symbol_wild_big")]
     [InlineData(SymbolInfo.SKILL.change_random, null)]
-    public void Job12_SkillSymbolsTurnSymbolsWild(SymbolInfo.SKILL skill, string column)
+    public void SkillSymbolsTurnSymbolsWild(SymbolInfo.SKILL skill, string column)
     {
         var h = Machine("Slot001", skill);
         Spin(h, 2);
@@ -278,7 +278,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job12_FreezingKeepsFrozenCopiesUntilFreeSpinsEnd()
+    public void FreezingKeepsFrozenCopiesUntilFreeSpinsEnd()
     {
         var h = Machine("Slot001", SymbolInfo.SKILL.freezing);
         Spin(h);
@@ -297,7 +297,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_TetrisModeBreaksTheWinningSymbolsAndTheRestFall()
+    public void TetrisModeBreaksTheWinningSymbolsAndTheRestFall()
     {
         var h = Machine("Slot002");
         Assert.Equal(SlotDefine.GameMode.TetrisMode, SlotDefine.Instance.m_gameMode);
@@ -319,7 +319,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_ExpandingWildHoldsTheLastReelThenSpinsItAgain()
+    public void ExpandingWildHoldsTheLastReelThenSpinsItAgain()
     {
         var h = Machine("Slot003");
         h.Command("call Slot.DoInput false 0");
@@ -335,7 +335,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_CopySymbolFillsTheReelsWithRunsOfOneSymbol()
+    public void CopySymbolFillsTheReelsWithRunsOfOneSymbol()
     {
         var h = Machine("Slot004");
         Spin(h);
@@ -344,7 +344,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_CutReelCutsTheFirstReelOnAWinAndByKeyR()
+    public void CutReelCutsTheFirstReelOnAWinAndByKeyR()
     {
         var h = Machine("Slot005");
         var first = Slot.Reel.GetReel(0);
@@ -359,7 +359,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job14_DoubleUpDoublesOrLosesTheWinAndCashOutCreditsIt()
+    public void DoubleUpDoublesOrLosesTheWinAndCashOutCreditsIt()
     {
         var h = Game();
         Spin(h);
@@ -381,7 +381,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job15_TutorialSpinsUseTheSuppliedLayouts()
+    public void TutorialSpinsUseTheSuppliedLayouts()
     {
         var h = Machine("Slot001", null, false);
         var rows = new[] { "symbol_05 symbol_05 symbol_05 symbol_09 symbol_04", "symbol_scatter symbol_04 symbol_scatter symbol_05 symbol_scatter",
@@ -396,7 +396,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job16_PaytableListsThePaysOfEachSymbol()
+    public void PaytableListsThePaysOfEachSymbol()
     {
         var h = Game();
         h.Command("click Button_PayTable");
@@ -408,7 +408,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job17_ShopBuysThroughTheBillingServiceWhichAnswersUnpaid()
+    public void ShopBuysThroughTheBillingServiceWhichAnswersUnpaid()
     {
         var h = Game();
         ulong credits = Save.CurCredits;
@@ -428,7 +428,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job18_WatchVideoAddsTheFreeCreditsOrSaysItFailed()
+    public void WatchVideoAddsTheFreeCreditsOrSaysItFailed()
     {
         var h = Game();
         ulong credits = Save.CurCredits;
@@ -443,7 +443,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job19_LikeUsOpensOnceFromLevelFifty()
+    public void LikeUsOpensOnceFromLevelFifty()
     {
         string dir = TestHost.NewDataDir();
         var h = Game(dir);
@@ -462,7 +462,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job20_OptionsSwitchSoundAndTheDebugModesAfterOk()
+    public void OptionsSwitchSoundAndTheDebugModesAfterOk()
     {
         var h = Game();
         h.Command("click Button_Option");
@@ -489,7 +489,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job21_DeveloperButtonHeldFiveSecondsTogglesDevMode()
+    public void DeveloperButtonHeldFiveSecondsTogglesDevMode()
     {
         var h = Game();
         Spin(h);
@@ -508,7 +508,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job22_BackKeyClosesPopupsAndAsksBeforeLeaving()
+    public void BackKeyClosesPopupsAndAsksBeforeLeaving()
     {
         var h = Game();
         h.Run("click Button_PayTable", "key Escape");
@@ -525,7 +525,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job23_AdsAndAnalyticsFollowTheScenes()
+    public void AdsAndAnalyticsFollowTheScenes()
     {
         var h = Game();
         Assert.Contains("banner shown", EasyADS.Log);
@@ -541,7 +541,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job24_RankSaysNoConnectionAndShareButtonsPost()
+    public void RankSaysNoConnectionAndShareButtonsPost()
     {
         var h = Game();
         h.Command("click Button_Rank");
@@ -554,7 +554,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job25_ProgressSurvivesARestart()
+    public void ProgressSurvivesARestart()
     {
         string dir = TestHost.NewDataDir();
         var h = Game(dir);
@@ -575,7 +575,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job26_IntroWaitsTwoSecondsThenGoesToTheMenu()
+    public void IntroWaitsTwoSecondsThenGoesToTheMenu()
     {
         var h = TestHost.Start("intro");
         Assert.Equal(SceneList.play, Singleton<GoScene>.Instance.CurScene);
@@ -583,7 +583,7 @@ public class GameTests
         Assert.Equal(SceneList.menu, Singleton<GoScene>.Instance.CurScene);
     }
 
-    // --- the rules the jobs rest on ---
+    // --- the rules the game rests on ---
 
     [Theory]
     [InlineData(10, 20000)] // 3 x symbol_03 with one x2 wild on the middle line: 20 x 2 x bet 500

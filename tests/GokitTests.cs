@@ -1,4 +1,4 @@
-// The Gokit library jobs 29-33 through the tutorial's and the game's host scenes.
+// The Gokit library (message boxes, progress bars, GokitUtil, Setting, FX managers) through the tutorial's and the game's host scenes.
 using System.Linq;
 using Gokit;
 using GoKit;
@@ -15,7 +15,7 @@ public class GokitTests
         return host;
     }
 
-    [Fact] // job 29 and its rule: a second Show closes the first box
+    [Fact] // a second Show closes the first box
     public void MessageBoxes_GiveTheirButtonsResults_NGUIClosesOnEscape()
     {
         var host = Tutorial();
@@ -46,7 +46,7 @@ public class GokitTests
         Assert.DoesNotContain("message box", host.Run("key Escape", "wait 0.1", "show"));
     }
 
-    [Fact] // job 30 and its rule: steps with a zero total
+    [Fact] // steps with a zero total too
     public void ProgressBarsAndWaitingPanel()
     {
         var host = Tutorial();
@@ -81,7 +81,7 @@ public class GokitTests
         Assert.Null(Object.FindObjectOfType<GoWaitingNGUI>());
     }
 
-    [Fact] // job 31
+    [Fact]
     public void GokitUtil_MouseCentreScaleAndFormat()
     {
         var host = Tutorial();
@@ -96,7 +96,7 @@ public class GokitTests
         Assert.Equal("a12.5", format.Invoke(null, new object[] { new object[] { "a", 1, 2.5 } }));
     }
 
-    [Fact] // job 32
+    [Fact]
     public void Setting_LoadsTheAssetAndResets()
     {
         Tutorial();
@@ -110,7 +110,7 @@ public class GokitTests
         Assert.Equal(Application.dataPath + "/../Build/Android", setting.GetOutputPath());
     }
 
-    [Fact] // job 33, in the game's play scene
+    [Fact] // in the game's play scene
     public void FxManagers_CreateNowOrLater_ForATimeOrUntilDestroyed()
     {
         var host = TestHost.Start("game");

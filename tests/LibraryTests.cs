@@ -1,4 +1,4 @@
-// The library calls, jobs 37-43: JSON tables, Encrypt, Crc32, RNG, the Json examples, iAudio, PlayCameraCtrl.
+// The library calls: JSON tables, Encrypt, Crc32, RNG, the Json examples, iAudio, PlayCameraCtrl.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +14,7 @@ public class LibraryTests
 {
     static string Fresh() { string dir = TestHost.NewDataDir(); StandInEngine.Reset(dir); return dir; }
 
-    [Fact] // job 37 and its rule: List<X> and Dictionary<K,V> are stored under X and V
+    [Fact] // List<X> and Dictionary<K,V> are stored under X and V
     public void JsonTable_SavesAndLoads_ThroughPrefsFolderTextAndResources()
     {
         string dir = Fresh();
@@ -48,7 +48,7 @@ public class LibraryTests
         Assert.False(new SuppliedTables().Load(new TextAsset("")));
     }
 
-    [Fact] // job 37: each table's CreateJsonFile writes its sample into the folder
+    [Fact] // each table's CreateJsonFile writes its sample into the folder
     public void CreateJsonFile_WritesEachTablesSample()
     {
         string dir = Path.Combine(Fresh(), "samples");
@@ -73,7 +73,7 @@ public class LibraryTests
         Assert.Equal((1, 500ul, 100000, 2000ul), (level.level, level.exp, level.reward, level.max_bet));
     }
 
-    [Fact] // job 38 and its rule: an empty text throws
+    [Fact] // an empty text throws
     public void Encrypt_RoundTrips_AndRefusesEmptyText()
     {
         string a = Encrypt.encrypt("credits=1000"), b = Encrypt.encrypt("credits=1000");
@@ -84,7 +84,7 @@ public class LibraryTests
         Assert.Throws<ArgumentNullException>(() => Encrypt.decrypt(""));
     }
 
-    [Fact] // job 39
+    [Fact]
     public void Crc32_OfBytesAndOfAFile_IsTheStandardCheckValue()
     {
         var crc = new Crc32();
@@ -96,7 +96,7 @@ public class LibraryTests
         Assert.Equal(0xCBF43926u, crc.GetCRC32(file));
     }
 
-    [Fact] // job 40 and its rule: each generator gives min..max-1, never max
+    [Fact] // each generator gives min..max-1, never max
     public void RNG_RangesOfTheThreeGenerators_NeverReachMax()
     {
         Fresh();
@@ -105,7 +105,7 @@ public class LibraryTests
         Assert.Equal(Enumerable.Range(-5, 10), Enumerable.Range(0, 2000).Select(_ => RNCrypto.GetRandomIntBetween(-5, 5)).Distinct().OrderBy(v => v));
     }
 
-    [Fact] // job 41: the samples log the list count and, after BSON, the string; the logged BSON holds the model
+    [Fact] // the samples log the list count and, after BSON, the string; the logged BSON holds the model
     public void JsonExamples_RoundTripTheSimpleModel()
     {
         Fresh();
@@ -120,7 +120,7 @@ public class LibraryTests
         Assert.Equal((5, 4.98f, "4 7 25 34"), (model.IntValue, model.FloatValue, string.Join(" ", model.IntList)));
     }
 
-    [Fact] // job 42 and its rule: a category keeps its own volume apart from the global one
+    [Fact] // a category keeps its own volume apart from the global one
     public void iAudio_SoundOnOffAndToggle_GloballyAndByCategory()
     {
         TestHost.Start("game");
@@ -139,7 +139,7 @@ public class LibraryTests
         Assert.Equal((1f, 1f), (AudioController.GetCategoryVolume("FX"), AudioController.GetGlobalVolume()));
     }
 
-    [Fact] // job 43: the play scene's Main Camera punches and shakes, then rests where it was
+    [Fact] // the play scene's Main Camera punches and shakes, then rests where it was
     public void PlayCamera_PunchesAndShakes_ThenRests()
     {
         var host = TestHost.Start("game");

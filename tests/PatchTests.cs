@@ -1,4 +1,4 @@
-// The asset patcher (jobs 34-36) and the dev-mode paytable download (job 21), against the asset server.
+// The asset patcher and the dev-mode paytable download, against the asset server.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -84,7 +84,7 @@ public class PatchTests : IClassFixture<AssetServer>
         return host;
     }
 
-    [Fact] // job 34
+    [Fact]
     public void Patch_AsksThenDownloadsEveryBundleUnderTheProgressBar_NextStartAsksNothing()
     {
         string dir = TestHost.NewDataDir();
@@ -98,7 +98,7 @@ public class PatchTests : IClassFixture<AssetServer>
         Assert.DoesNotContain("message box", show);
     }
 
-    [Fact] // job 34's rules: with simulation on, success at once; with the server stopped, retry or cancel
+    [Fact] // with simulation on, success at once; with the server stopped, retry or cancel
     public void Patch_SimulationSucceedsAtOnce_ServerStoppedOffersRetryAndCancelFails()
     {
         var host = GameHost.Start("patch", TestHost.NewDataDir());
@@ -121,7 +121,7 @@ public class PatchTests : IClassFixture<AssetServer>
         finally { server.Start(); }
     }
 
-    [Fact] // job 35
+    [Fact]
     public void BundleKeys_DownloadLoadWithDependenciesUnloadCacheAndPrepare()
     {
         var host = Patched(TestHost.NewDataDir());
@@ -142,7 +142,7 @@ public class PatchTests : IClassFixture<AssetServer>
         Assert.Contains(downloaded, host.Show());
     }
 
-    [Fact] // job 36
+    [Fact]
     public void ExportVersionFile_WritesEachFilesCrc32()
     {
         string dir = TestHost.NewDataDir(), served = Path.Combine(AssetServer.Root, "AssetBundles", "Android");
@@ -156,7 +156,7 @@ public class PatchTests : IClassFixture<AssetServer>
         Assert.True(JToken.DeepEquals(table, JObject.Parse(File.ReadAllText(Path.Combine(served, "AssetBundleVersion.txt")))));
     }
 
-    [Fact] // job 21: developer mode downloads the payout table when a machine starts
+    [Fact] // developer mode downloads the payout table when a machine starts
     public void DevMode_MachineStartDownloadsThePayoutTable()
     {
         var host = GameHost.Start("game", TestHost.NewDataDir());

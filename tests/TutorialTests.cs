@@ -1,4 +1,4 @@
-// The Gokit tutorial (job 28) and GoScene's scene flow (job 27) with the rules they rest on.
+// The Gokit tutorial and GoScene's scene flow with the rules they rest on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ public class TutorialTests
 
     static IEnumerator Then(IEnumerator routine, Action done) { yield return routine; done(); }
 
-    [Fact] // job 28
+    [Fact]
     public void Tutorial_WalksToTestScene03AndBack()
     {
         var host = TestHost.Start("tutorial");
@@ -36,7 +36,7 @@ public class TutorialTests
             host.Run("key Escape", "wait 1", "show"));
     }
 
-    [Fact] // job 27
+    [Fact]
     public void GoScene_GotoAddWaitSetActiveCutRestartBack()
     {
         var host = Start(out var go);
